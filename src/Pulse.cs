@@ -1,0 +1,24 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class Pulse : MonoBehaviour {
+
+	public float pulseAmount;
+	Vector3 initialScale;
+	// Use this for initialization
+	void Start () {
+
+		initialScale = transform.localScale;
+		ScaleTo();
+		
+	
+	}
+
+	void ScaleTo()
+	{
+	}
+
+	void ScaleBack()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using ORUI;
+using Stores;
+using UnityEngine;
+
+public class TeamDeathMatchViewController : ORUIViewController<TeamDeathMatchViewController> {
+
+	public void OpenShop() {
+		StoreViewController.Instance.PresentViewController();
+	}
+}
