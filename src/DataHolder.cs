@@ -29,11 +29,11 @@ public static class DataHolder
 	}
 
 	public static void SetWeapon(string weaponName, int position){
-		
+		selectedWeaponNames.Insert (Mathf.Clamp (position, 0, selectedWeaponNames.Count), weaponName);
 	}
 
 	public static void RemoveWeapon(string weaponName){
-
+		selectedWeaponNames.Remove (weaponName);
 	}
 	public static string selectedTextureName {
 		get {
@@ -270,7 +270,7 @@ public static class DataHolder
 				type = ZALVITIAAchievementManager.AchievementType.FirstBlood;
 				break;
 			case 10:
-				type = ZALVITIAAchievementManager.AchievementType.ZombieHunterWarrior;
+				type = ZALVITIAAchievementManager.AchievementType.ZombieHunterPupil;
 				break;
 			case 50:
 				type = ZALVITIAAchievementManager.AchievementType.ZombieHunterPadawan;
@@ -486,8 +486,8 @@ public static class DataHolder
 				bool success = int.TryParse (keyComponents [1],out price);
 				if (success) {
 					tmp_data.Price = price;
-					// A skin is locked until a non-zero int is stored under its full texture name.
-					tmp_data.IsLocked = PlayerPrefs.GetInt (tmp_tex.name, 0) == 0 ? true : false;
+					// A skin is locked until the skin shop stores a non-zero int under its name before "_".
+					tmp_data.IsLocked = PlayerPrefs.GetInt (keyComponents [0], 0) == 0 ? true : false;
 				} else {
 					Debug.LogError ("Can't parse skin price for skin named: " + tmp_tex.name);
 				}

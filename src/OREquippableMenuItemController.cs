@@ -198,7 +198,7 @@ public class OREquippableMenuItemController : MonoBehaviour, IEquippable, IORLis
        {        
            // Only an index above -1 refers to a slot; it selects an entry of the inventory's
            // equipmentSlots.
-           parentSlot = ORInventory.Instance.equipmentSlots[parentSlotIndex];
+           parentSlot = ZALVITIAInventory.Instance.equipmentSlots[parentSlotIndex];
             currentSlot = parentSlot;
             if (parentSlot.Equip(this))
             {

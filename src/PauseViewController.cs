@@ -1,9 +1,6 @@
 using System;
 using DG.Tweening;
-using Fps.Weapon;
-using GooglePlayGames.BasicApi.Multiplayer;
 using ORUI;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 

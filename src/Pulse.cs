@@ -16,9 +16,11 @@ public class Pulse : MonoBehaviour {
 
 	void ScaleTo()
 	{
+		transform.DOScale(initialScale * pulseAmount, 0.5f).OnComplete(ScaleBack);
 	}
 
 	void ScaleBack()
 	{
+		transform.DOScale(initialScale, 0.5f).OnComplete(ScaleTo);
 	}
 }

@@ -1,5 +1,4 @@
 using ORUI;
-using Stores;
 using UnityEngine;
 
 public class TeamDeathMatchViewController : ORUIViewController<TeamDeathMatchViewController> {

@@ -5,7 +5,6 @@ using ORUI;
 using System.IO;
 using System;
 using System.Linq;
-using Launcher.Utility;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
@@ -82,6 +81,7 @@ public class ZALVITIAAchievementManager : ORSingletonBase<ZALVITIAAchievementMan
 	void ParseAchievements()
 	{
 		achievementDictionary = new Dictionary<string, AchievementDataModel>();
+		Achievements.Clear();
 
 		if (Directory.Exists(Application.persistentDataPath + "/" + directoryName)) 
 		{
@@ -103,8 +103,6 @@ public class ZALVITIAAchievementManager : ORSingletonBase<ZALVITIAAchievementMan
 				// throws on Add.
 				achievementDictionary.Add(data.referenceName.Replace(" ", string.Empty), data);
 
-				// The static list is appended to on every parse, including after
-				// ResetAchievements, so entries pile up instead of being replaced.
 				Achievements.Add(data);
 			}
 		}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using ORUI;
-using Launcher.Utility;
 
 public class ZALVITIAAchievementTableView : MonoBehaviour 
 {

@@ -119,19 +119,19 @@ public class ZALVITIAInventory : MonoBehaviour
             Debug.LogWarning("Unregistered equipped item : " + obj.itemType);
             equippedItems.Remove(obj);
             equippedItems.TrimExcess();
-            ((ZALVITIAInventoryItemController)obj).itemData.ParentSlotIndex = -1;
+            ((OREquippableMenuItemController)obj).itemData.ParentSlotIndex = -1;
             Debug.LogWarning("list size: " + equippedItems.Count);
             RefreshItemStats();
            
             HideWeapons();
-            DataHolder.RemoveWeapon(((ZALVITIAInventoryItemController)obj).itemData.rawname);
+            SaveEquipped(obj, false);
             
-            // Everything was just hidden. The first remaining item that still has a slot is shown,
+            // Everything was just hidden. The first remaining weapon that still has a slot is shown,
             // with no second hide. If there is none, no model shows.
-            IEquippable tempNextItem = equippedItems.Find(x => ((ZALVITIAInventoryItemController)x).currentSlot != null);
+            IEquippable tempNextItem = equippedItems.Find(x => x.itemType == ItemCategory.WEAPON && x.currentSlot != null);
             if (tempNextItem != null)
             {
-                ShowWeapon(((ZALVITIAInventoryItemController)tempNextItem).itemData.rawname, true);
+                ShowWeapon(((ZALVITIAInventoryItemData)((OREquippableMenuItemController)tempNextItem).itemData).rawname, true);
             }
         }
     }
@@ -277,14 +277,49 @@ public class ZALVITIAInventory : MonoBehaviour
         equippedItems.Add(obj);
         // -1 when the slot is not in equipmentSlots, the same value as "unequipped".
         int slotIndex = equipmentSlots.IndexOf(obj.currentSlot);
-        ((ZALVITIAInventoryItemController)obj).itemData.ParentSlotIndex=slotIndex;
+        ((OREquippableMenuItemController)obj).itemData.ParentSlotIndex=slotIndex;
         Debug.LogWarning("list size: " + equippedItems.Count);
 
-        // This call hides the other models first, so the most recently registered weapon is the
-        // one shown.
-        ShowWeapon(((ZALVITIAInventoryItemController)obj).itemData.rawname);
+        // For a weapon this hides the other models first, so the most recently registered weapon
+        // is the one shown.
+        SaveEquipped(obj, true);
         RefreshItemStats();
         RefreshModel();
+    }
+
+    // Only a weapon shows its model, is recorded by slot and saved; an equipped skin is worn and
+    // an equipped armor becomes CurrentArmor, saved as IsEquipped.
+    void SaveEquipped(IEquippable obj, bool equipped)
+    {
+        ORUI.IORDataContract data = ((OREquippableMenuItemController)obj).itemData;
+        ZALVITIAInventoryItemData weapon = data as ZALVITIAInventoryItemData;
+        ORItemData item = data as ORItemData;
+        if (weapon != null)
+        {
+            if (equipped)
+            {
+                ShowWeapon(weapon.rawname);
+                DataHolder.SetWeapon(weapon.rawname, weapon.ParentSlotIndex);
+            }
+            else
+            {
+                DataHolder.RemoveWeapon(weapon.rawname);
+            }
+            weapon.Serialize();
+        }
+        else if (item.ItemType == ItemCategory.SKIN)
+        {
+            if (equipped)
+            {
+                DataHolder.selectedTextureName = item.optionalID;
+            }
+        }
+        else
+        {
+            item.IsEquipped = equipped;
+            DataHolder.CurrentArmor = equipped ? item : null;
+            item.Serialize();
+        }
     }
 
     void RefreshModel()
@@ -301,7 +336,7 @@ public class ZALVITIAInventory : MonoBehaviour
         {
             foreach (ZALVITIAInventoryList list in this.itemLists)
             {
-                if (list.listType == ZALVITIAInventoryListType.Weapon)
+                if (list.listType == ItemCategory.WEAPON)
                 {
                     tempEquipTarget = list.GetInventoryItemFromName(defaultWeaponName);
                 }
@@ -358,7 +393,7 @@ public class ZALVITIAInventory : MonoBehaviour
         _buffer.DamageBonus = 0;
         for (int i = 0; i < this.equippedItems.Count; i++)
         {
-            ZALVITIAInventoryItemController item = (ZALVITIAInventoryItemController)equippedItems[i];
+            OREquippableMenuItemController item = (OREquippableMenuItemController)equippedItems[i];
             _buffer.HealthBonus += item.itemData.HealthBonus;
             _buffer.ArmorBonus += item.itemData.ArmorBonus;
             _buffer.DamageBonus += item.itemData.DamageBonus;

@@ -115,16 +115,18 @@ public class ZALVITIAInventoryList : MonoBehaviour
         PopulateList();
     }
 
-    void CreateNewItem(ZALVITIAInventoryItemData d)
+    void CreateNewItem(ORUI.IORDataContract d)
     {
         GameObject weaponModel = Resources.Load("MenuInventoryItems/MenuInvetoryItemPrefab") as GameObject;
         var itemObj = Instantiate(weaponModel)as GameObject;
         OREquippableMenuItemController item = itemObj.transform.GetComponent<OREquippableMenuItemController>();
         item.itemData = d;
+        item.ControllerType = d.ItemType;
         item.SetupAppearance();
         item.m_parentList = m_scroller.contentContainer.transform;
         item.startingPosition = item.transform.localPosition;
         InsertItem(item.transform);
+        item.InitController(d);
         Debug.Log(string.Format("@PopulateList found item! Name : {0} Desc.:{1} IsLocked: {2}"
             , d.ItemName, d.ItemDescription, d.IsLocked));
         inventoryItems.Add(item);
@@ -132,5 +134,11 @@ public class ZALVITIAInventoryList : MonoBehaviour
 
     void PopulateList()
     {
+        if (listType == ItemCategory.WEAPON)
+            foreach (ZALVITIAInventoryItemData d in DataHolder.ORWeapons.Values) CreateNewItem(d);
+        else if (listType == ItemCategory.SKIN)
+            foreach (ORItemData d in DataHolder.ORSkinData.Values) CreateNewItem(d);
+        else
+            foreach (ORItemData d in DataHolder.ORArmors) CreateNewItem(d);
     }
 }

@@ -173,6 +173,29 @@ public class aiScript : Photon.MonoBehaviour {
 	}
 
 	void masterMoveAI() {
+		if ( state == enemyState.dead ) return;
+		Transform target = null;
+		float best = float.MaxValue;
+		for ( int i = 0; i < AH.numberOfPlayers(); i++ ) {
+			Transform p = AH.nthPlayer( i );
+			float d = Vector3.Distance( transform.position, p.position );
+			if ( d < best ) { best = d; target = p; }
+		}
+		if ( target == null ) { state = enemyState.waiting; return; }
+		transform.LookAt( new Vector3( target.position.x, transform.position.y, target.position.z ) );
+		if ( best <= aiValues.attackDistance ) {
+			state = enemyState.attacking;
+			if ( --attacktimer <= 0 ) {
+				attacktimer = attacktimerStart;
+				target.GetComponent<playerScript>().Damage( aiValues.attackDamage );
+			}
+			return;
+		}
+		state = enemyState.moving;
+		Vector3 pos = Vector3.MoveTowards( transform.position, target.position, aiValues.speed );
+		pos.x = Mathf.Clamp( pos.x, myRoomCenter.x - halfRoomSize, myRoomCenter.x + halfRoomSize );
+		pos.z = Mathf.Clamp( pos.z, myRoomCenter.z - halfRoomSize, myRoomCenter.z + halfRoomSize );
+		transform.position = pos;
 	}
 
 	void OnPhotonSerializeView( PhotonStream stream, PhotonMessageInfo info ) {

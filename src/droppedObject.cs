@@ -8,6 +8,12 @@ public class droppedObject : Photon.MonoBehaviour {
 	public GameObject[] children;
 
 	private void OnCollisionEnter( Collision collision ) {
+		if ( myType == objectDropper.ObjectType.Money && collision.gameObject.CompareTag( "Player" ) ) {
+			DataHolder.AddGold( 1 );
+			DataHolder.AllGoldCollected++;
+			ZALVITIAScoreSyncer.Instance.CurrentSessionGold++;
+			soundMAnager.playCoinSound();
+		}
 		collected();
 	}
 

@@ -1,0 +1,6 @@
+public enum GameModes
+{
+    DeathMatch,
+    TeamDeathMatch,
+    Zombies
+}

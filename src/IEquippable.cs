@@ -1,0 +1,6 @@
+public interface IEquippable
+{
+    ItemCategory itemType { get; }
+    ZALVITIAInventorySlot currentSlot { get; set; }
+    void ResetPosition();
+}

@@ -1,0 +1,6 @@
+public enum ItemCategory
+{
+    WEAPON,
+    SKIN,
+    ARMOR
+}

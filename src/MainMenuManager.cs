@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class MainMenuManager : MonoBehaviour
+{
+    private static MainMenuManager _instance;
+    public static MainMenuManager Instance
+    {
+        get
+        {
+            if (_instance == null)
+                _instance = FindObjectOfType<MainMenuManager>();
+
+            return _instance;
+        }
+    }
+
+    public void CloseInventory()
+    {
+        InventoryViewController.Instance.CloseViewController();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ORUI
+{
+    public interface IORListController
+    {
+        ItemCategory GetControllerType();
+    }
+}

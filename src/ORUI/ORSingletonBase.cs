@@ -1,0 +1,52 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace ORUI
+{
+    /// <summary>
+    /// Instance: the one in the scene, else the prefab Resources/ResourceName instantiated and kept
+    /// across scenes, else a new object with T.
+    /// </summary>
+    public class ORSingletonBase<T> : MonoBehaviour where T : ORSingletonBase<T>
+    {
+        static T _instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = FindObjectOfType<T>();
+                }
+                if (_instance == null)
+                {
+                    // ResourceName is a constant of the class, read without creating a component.
+                    GameObject prefab = Resources.Load<GameObject>(((T)RuntimeHelpers.GetUninitializedObject(typeof(T))).ResourceName);
+                    if (prefab != null)
+                    {
+                        _instance = Instantiate(prefab).GetComponent<T>();
+                        DontDestroyOnLoad(_instance.gameObject);
+                    }
+                    else
+                    {
+                        _instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                    }
+                }
+                return _instance;
+            }
+        }
+
+        public virtual string ResourceName
+        {
+            get
+            {
+                return typeof(T).Name;
+            }
+        }
+
+        public virtual void OnEnable()
+        {
+        }
+    }
+}
