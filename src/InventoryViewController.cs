@@ -37,6 +37,10 @@ public class InventoryViewController : ORUIViewController<InventoryViewControlle
     void ShowCategory(ItemCategory category)
     {
         currentCategory = category;
+        for (int i = 0; i < toggleList.Count; i++)
+        {
+            toggleList[i].isOn = i == (int)category;
+        }
         foreach (ZALVITIAInventoryList list in GetComponentsInChildren<ZALVITIAInventoryList>(true))
         {
             list.gameObject.SetActive(list.listType == category);

@@ -36,6 +36,7 @@ public class NetworkManager : Photon.MonoBehaviour {
 	}
 
 	void OnLeftRoom() {
+		NetworkMenu.Close<PauseViewController>();
 		PhotonNetwork.LoadLevel( 0 );
 	}
 }

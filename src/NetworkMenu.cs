@@ -31,8 +31,15 @@ public class NetworkMenu : MonoBehaviour {
 		PhotonNetwork.JoinRoom( roomName );
 	}
 
+	// Views loaded from Resources are kept across scenes: close the menu's before the level loads.
+	public static void Close<T>() where T : ORUIViewController<T> {
+		if ( ORUIManager.IsViewControllerTypePresent<T>() ) ORUIViewController<T>.Instance.CloseViewController( false );
+	}
+
 	void OnJoinedRoom() {
-		NetworkMessageViewController.Instance.CloseViewController( false );
+		Close<NetworkMessageViewController>();
+		Close<FindGameViewController>();
+		Close<CreateGameViewController>();
 		PhotonNetwork.LoadLevel( (int) PhotonNetwork.room.CustomProperties["mapID"] + 1 );
 	}
 
@@ -45,7 +52,7 @@ public class NetworkMenu : MonoBehaviour {
 	}
 
 	void JoinFailed( string message ) {
-		NetworkMessageViewController.Instance.CloseViewController( false );
+		Close<NetworkMessageViewController>();
 		ORAlertViewController.Instance.PresentAlertView( message );
 	}
 }

@@ -266,9 +266,9 @@ public class UpdateContent : MonoBehaviour {
 		// The unlock flag is saved before the stored button is clicked again, so that click takes
 		// the unlocked branch and selects the skin.
 		DataHolder.PayGold(pricetopay);
-		DataHolder.selectedTextureName = characterToUnlock;
-		PlayerPrefs.SetInt(characterToUnlock, 1);
-		PlayerPrefs.Save();
+		// Mend: setting selectedTextureName to the label threw in SkinChanged (no such skin) before
+		// the unlock; the click below selects it. Unlock via the skin data so the inventory sees it.
+		DataHolder.ORSkinData[skinButtons[buttonToPress].name].Unlock();
 		buttonToPress.SimulateClick();
 		buttonToPress = null;
 		priceTag.SetActive(false);

@@ -33,13 +33,13 @@ public class ZALVITIAZombieAI : MonoBehaviour {
 	public void Die() {
 		if ( isDead ) return;
 		isDead = true;
-		DataHolder.ZombiesKilled++;
-		ZALVITIAScoreSyncer.Instance.ZombiesKilledThisSession++;
 		if ( animator ) {
 			animator.SetFloat( "Speed", 0f );
 			animator.SetBool( "Die", true );
 		}
 		StartCoroutine( RemoveLater() );
+		DataHolder.ZombiesKilled++;
+		ZALVITIAScoreSyncer.Instance.ZombiesKilledThisSession++;
 	}
 
 	IEnumerator RemoveLater() {

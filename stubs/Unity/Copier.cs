@@ -24,6 +24,14 @@ namespace UnityEngine
 			return fieldCache[type] = list.ToArray();
 		}
 
+		// As Unity's serializer does, a serialized list or array field is never null.
+		internal static void InitSerialized(Component c)
+		{
+			foreach (FieldInfo f in SerializedFields(c.GetType()))
+				if (f.GetValue(c) == null && (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
+					f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+		}
+
 		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
 		{
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;

@@ -137,6 +137,7 @@ namespace UnityEngine
 				return rt;
 			}
 			var c = (Component)Activator.CreateInstance(type, true);
+			Copier.InitSerialized(c);
 			AddInternal(c);
 			if (InScene && activeInHierarchy && !Engine.suspended) Engine.Wake(c);
 			return c;

@@ -54,7 +54,7 @@ public static class Tk2dHost
 		UIHost.ExtraClick += go =>
 		{
 			var item = go.GetComponent<tk2dUIItem>();
-			if (item != null) item.SimulateClick();
+			if (item != null && item.isActiveAndEnabled) item.SimulateClick();
 			return item != null;
 		};
 		UIHost.ExtraDescribe += go =>
@@ -62,7 +62,7 @@ public static class Tk2dHost
 			var t = go.GetComponent<tk2dTextMesh>();
 			if (t != null) return t.text;
 			var s = go.GetComponent<tk2dBaseSprite>();
-			return s != null ? s.CurrentSprite.name : null;
+			return s != null && s.enabled && s.CurrentSprite.name != "" ? s.CurrentSprite.name : null;
 		};
 	}
 }
