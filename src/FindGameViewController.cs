@@ -18,6 +18,7 @@ public class FindGameViewController : ORUIViewController<FindGameViewController>
 		foreach ( RoomInfo info in PhotonNetwork.GetRoomList() ) {
 			RoomListElement element = Instantiate( roomElementPrefab );
 			element.transform.SetParent( content, false );
+			element.gameObject.SetActive( true );
 			element.Init( info );
 			element.GetComponent<Button>().onClick.AddListener( element.JoinGame );
 		}

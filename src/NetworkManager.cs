@@ -22,6 +22,8 @@ public class NetworkManager : Photon.MonoBehaviour {
 				else if ( p.GetTeam() == PunTeams.Team.blue ) blue++;
 			}
 			PhotonNetwork.player.SetTeam( blue < red ? PunTeams.Team.blue : PunTeams.Team.red );
+		} else {
+			PhotonNetwork.player.SetTeam( PunTeams.Team.none );
 		}
 
 		GameObject[] points = GameObject.FindGameObjectsWithTag( "respawnPoint" );
@@ -36,7 +38,8 @@ public class NetworkManager : Photon.MonoBehaviour {
 	}
 
 	void OnLeftRoom() {
-		NetworkMenu.Close<PauseViewController>();
+		// The pause view is kept across scenes: drop it so the next match starts with a fresh one.
+		if ( ORUI.ORUIManager.IsViewControllerTypePresent<PauseViewController>() ) Destroy( PauseViewController.Instance.gameObject );
 		PhotonNetwork.LoadLevel( 0 );
 	}
 }

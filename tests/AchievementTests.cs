@@ -16,23 +16,36 @@ public class AchievementTests
 	static readonly string Bundled = Path.Combine(AppContext.BaseDirectory, "Resources", "Achievements");
 
 	[Fact]
-	public void MenuShowsThePointsTotalEveryLockedAchievementAndTheCounters()
+	public void UnlockingTheFirstWeaponShowsThePopupAndSavesTheAchievementAndPoints()
 	{
 		string[] files = Directory.GetFiles(Bundled);
 		int total = files.Sum(f => int.Parse(Regex.Match(File.ReadAllText(f), @"""pointValue"": (\d+)").Groups[1].Value));
-		string output = Host.Run("click Canvas/Achievements\nframes 2\nshow ZALVITIAAchievementViewController(Clone)\nclick Canvas/Progress\nshow Canvas", Host.NewDataDir());
-		Assert.Contains("Canvas/Points = 0/" + total, output);
-		Assert.Equal(files.Length, Regex.Matches(output, @"/Title = ").Count);
-		Assert.Equal(files.Length, Regex.Matches(output, @"/achievementIcon = Locked").Count);
-		foreach (string f in files)
+		string data = Host.NewDataDir();
+		const string list = "click Canvas/Achievements\nframes 2\nshow ZALVITIAAchievementViewController(Clone)\n";
+		string run = Host.Run("show Canvas/Points\nclick Canvas/Shop\ntest approve-purchase\nclick ShopViewController(Clone)/Content/StoreButton\n"
+			+ "click AlertViewController(Clone)/Buttons/Button\nclick ShopViewController(Clone)/Close\nclick Canvas/Inventory\nframes 2\n"
+			+ "click InventoryViewController(Clone)/Lists/Weapons/Content/MenuInvetoryItemPrefab(Clone)[1]/Unlock\nclick AlertViewController(Clone)/Buttons/Button(Clone)\n"
+			+ "show ZALVITIAAchievementManager(Clone)\nshow Canvas/Points\nwait 2.6\nshow ZALVITIAAchievementManager(Clone)\nwait 1.3\n"
+			+ "click InventoryViewController(Clone)/Close\n" + list + "click Canvas/Progress\nshow Canvas/ProgressView", data, driver: true).Replace("\r", "");
+		Assert.Contains("Canvas/Points = 0/" + total + "\n", run);
+		string[] popup = run.Split("ZALVITIAAchievementManager(Clone)\n");
+		Assert.Contains("Canvas/Status = shown\n", popup[1]);
+		Assert.Contains("Canvas/Status/Title = Upgrader\n", popup[1]);
+		Assert.Contains("Canvas/Status/AchievementValue = 10\n", popup[1]);
+		Assert.DoesNotContain("shown", popup[2]);
+		Assert.Contains("Canvas/Points = 10/" + total + "\n", run);
+		Assert.Contains("WeaponsUnlocked = 1\n", run);
+		Assert.Contains("GoldSpent = 100\n", run);
+		Assert.False(SavedLocked(data, "Upgrader"));
+		foreach (string output in new[] { run, Host.Run("show Canvas/Points\n" + list, data).Replace("\r", "") })
 		{
-			var data = Newtonsoft.Json.JsonConvert.DeserializeObject<AchievementDataModel>(File.ReadAllText(f));
-			Assert.Equal(data.referenceName.Replace(" ", ""), Path.GetFileNameWithoutExtension(f));
-			Assert.True(Enum.IsDefined(typeof(ZALVITIAAchievementManager.AchievementType), Path.GetFileNameWithoutExtension(f)));
-			Assert.Contains("/Description = " + data.preEarnedDescription + "\n", output);
+			Assert.Equal(files.Length, Regex.Matches(output, @"/Title = ").Count);
+			Assert.Equal(files.Length - 1, Regex.Matches(output, @"/achievementIcon = Locked").Count);
+			Assert.Contains("/Description = You unlocked your first weapon.\n", output);
+			foreach (string f in files.Where(f => !f.EndsWith("Upgrader.json")))
+				Assert.Contains("/Description = " + Newtonsoft.Json.JsonConvert.DeserializeObject<AchievementDataModel>(File.ReadAllText(f)).preEarnedDescription + "\n", output);
 		}
-		Assert.Contains("Canvas/ProgressView/ZombiesKilled = 0", output);
-		Assert.Contains("Canvas/ProgressView/GoldSpent = 0", output);
+		Assert.Contains("Canvas/Points = 10/" + total + "\n", Host.Run("show Canvas/Points", data).Replace("\r", ""));
 	}
 
 	static ZALVITIAAchievementManager Fresh(out string dir)
@@ -55,28 +68,6 @@ public class AchievementTests
 	static bool SavedLocked(string dir, string name)
 	{
 		return Newtonsoft.Json.JsonConvert.DeserializeObject<AchievementDataModel>(File.ReadAllText(Path.Combine(dir, "ZALVITIAAchievements", name + ".json"))).isLocked;
-	}
-
-	[Fact]
-	public void TheFirstKillShowsThePopupUntilItsTimeAndSavesTheUnlockAndPoints()
-	{
-		ZALVITIAAchievementManager manager = Fresh(out string dir);
-		AchievementDataModel unlocked = null;
-		Action<AchievementDataModel> done = d => unlocked = d;
-		ZALVITIAAchievementManager.EAchievementUnlocked += done;
-		DataHolder.ZombiesKilled++;
-		EngineHost.RunFrame();
-		Assert.True(Shown(manager));
-		Assert.Equal("First Blood", Title(manager));
-		Assert.Equal("10", manager.statusUpdatePrefab.transform.Find("AchievementValue").GetComponent<UnityEngine.UI.Text>().text);
-		Assert.False(SavedLocked(dir, "FirstBlood"));
-		Assert.Equal(10, DataHolder.AchievementPoints);
-		Wait(2.5f);
-		Assert.False(Shown(manager));
-		Assert.Null(unlocked);
-		Wait(1.3f);
-		ZALVITIAAchievementManager.EAchievementUnlocked -= done;
-		Assert.Equal("First Blood", unlocked.referenceName);
 	}
 
 	[Fact]

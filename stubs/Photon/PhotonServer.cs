@@ -2,6 +2,7 @@
 // rooms (each in its lobby) and the other devices' players; the host and tests add those here.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ExitGames.Client.Photon;
 
 public static class PhotonServer
@@ -24,19 +25,27 @@ public static class PhotonServer
 		RoomOptions o = new RoomOptions { MaxPlayers = 6, CustomRoomProperties = new Hashtable { { "mapID", mapId }, { "gmod", gmod } } };
 		Room r = new Room(name, o, PhotonNetwork.lobby);
 		rooms.Add(name, r);
-		r.Join(NewPlayer(null));
+		AddRemotePlayer(null, r);
 		if (PhotonNetwork.insideLobby) PhotonNetwork.Notify("OnReceivedRoomListUpdate");
 		return r;
 	}
 
-	// Another device joins the room the local client is in.
-	public static PhotonPlayer AddRemotePlayer(string name)
+	// Another device joins the given room, else the room the local client is in.
+	public static PhotonPlayer AddRemotePlayer(string name, Room room = null)
 	{
-		Room r = PhotonNetwork.room;
+		Room r = room ?? PhotonNetwork.room;
 		if (r == null) throw new InvalidOperationException("The local client is not in a room.");
 		PhotonPlayer p = NewPlayer(name);
+		// As that device's game sets them on entering the level: its score entries and, in Team
+		// Death Match (gmod 1), the smaller team.
+		p.CustomProperties.Merge(new Hashtable { { "frag", 0 }, { "name", p.NickName }, { "gold", 0 } });
+		if (r.CustomProperties["gmod"] is int g && g == 1)
+		{
+			int red = r.players.Count(o => o.GetTeam() == PunTeams.Team.red), blue = r.players.Count(o => o.GetTeam() == PunTeams.Team.blue);
+			p.CustomProperties["team"] = (byte)(blue < red ? PunTeams.Team.blue : PunTeams.Team.red);
+		}
 		r.Join(p);
-		PhotonNetwork.Notify("OnPhotonPlayerConnected", p);
+		if (r == PhotonNetwork.room) PhotonNetwork.Notify("OnPhotonPlayerConnected", p);
 		return p;
 	}
 }

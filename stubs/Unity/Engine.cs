@@ -16,7 +16,7 @@ namespace UnityEngine
 		static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
 		static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-		internal static bool creatingAssets, suspended;
+		internal static bool creatingAssets, suspended, unloading;
 		internal static int? pendingScene;
 		internal static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
 		internal static int activeScene = -1;
@@ -101,7 +101,7 @@ namespace UnityEngine
 			if (obj.destroyed) return;
 			if (obj is GameObject go)
 			{
-				if (go.InScene && go.activeInHierarchy) Activation(go, false);
+				if (go.InScene && go.activeInHierarchy && !unloading) Activation(go, false);
 				foreach (GameObject g in go.Subtree(true).Reverse().ToArray())
 				{
 					foreach (Component c in g.components.ToArray()) DestroyComponent(c, false);
@@ -200,6 +200,7 @@ namespace UnityEngine
 				foreach (Component c in g.components.ToArray())
 					if (c is MonoBehaviour b && !b.started && b.awoken && !c.destroyed && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
 			ForEachBehaviour("FixedUpdate");
+			Physics.Contacts(SceneObjects().SelectMany(g => g.components).OfType<Collider>().ToList());
 			ForEachBehaviour("Update");
 			RunCoroutines(false);
 			foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
@@ -219,7 +220,11 @@ namespace UnityEngine
 		internal static void LoadNow(int index)
 		{
 			pendingScene = null;
-			foreach (GameObject r in roots.ToArray()) if (!r.keepOnLoad) DestroyNow(r);
+			GameObject[] unload = roots.Where(r => !r.keepOnLoad).ToArray();
+			foreach (GameObject r in unload) if (r.activeInHierarchy) Activation(r, false);
+			unloading = true;
+			try { foreach (GameObject r in unload) DestroyNow(r); }
+			finally { unloading = false; }
 			activeScene = index;
 			suspended = true;
 			try { scenes[index].build(); }

@@ -120,15 +120,28 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
+		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+		internal virtual Vector3 Extents => Vector3.zero;
+		internal virtual Vector3 Center => transform.position;
 	}
 
-	public class BoxCollider : Collider { }
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+		internal override Vector3 Extents { get { Vector3 s = Vector3.Scale(transform.lossyScale, size) / 2f; return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); } }
+		internal override Vector3 Center => transform.TransformPoint(center);
+	}
 
+	public class Rigidbody : Component { }
+
+	// The object hit: its rigidbody's object when it has one, as in Unity.
 	public class Collision
 	{
 		public Collider collider { get; set; }
-		public GameObject gameObject => collider != null ? collider.gameObject : null;
-		public Transform transform => collider != null ? collider.transform : null;
+		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+		public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
+		public Transform transform => gameObject != null ? gameObject.transform : null;
 	}
 
 	public class Camera : Behaviour
@@ -178,8 +191,48 @@ namespace UnityEngine
 		}
 	}
 
+	// No physics world: no raycast hits. Contacts: after FixedUpdate, enabled colliders of active
+	// objects whose boxes (unrotated) overlap, of different bodies, at least one with a Rigidbody,
+	// on layers not ignored, get OnTrigger*/OnCollision* Enter/Stay/Exit (also on their body's object).
 	public static class Physics
 	{
+		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { hit = default; return false; }
+		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { if (ignore) ignored.Add((Math.Min(a, b), Math.Max(a, b))); else ignored.Remove((Math.Min(a, b), Math.Max(a, b))); }
+		public static bool GetIgnoreLayerCollision(int a, int b) => ignored.Contains((Math.Min(a, b), Math.Max(a, b)));
+
+		static bool Live(Collider c) => c && c.enabled && c.gameObject.activeInHierarchy;
+
+		internal static void Contacts(List<Collider> all)
+		{
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < all.Count; i++)
+				for (int j = i + 1; j < all.Count; j++)
+				{
+					Collider a = all[i], b = all[j];
+					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					if (!Live(a) || !Live(b) || ra == rb || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+					Vector3 d = a.Center - b.Center, e = a.Extents + b.Extents;
+					if (Math.Abs(d.x) > e.x || Math.Abs(d.y) > e.y || Math.Abs(d.z) > e.z) continue;
+					now.Add((a, b));
+					Message(a, b, touching.Contains((a, b)) ? "Stay" : "Enter");
+				}
+			foreach (var p in touching) if (!now.Contains(p) && Live(p.Item1) && Live(p.Item2)) Message(p.Item1, p.Item2, "Exit");
+			touching = now;
+		}
+
+		static void Message(Collider a, Collider b, string phase)
+		{
+			bool trigger = a.isTrigger || b.isTrigger;
+			foreach (var (self, other) in new[] { (a, b), (b, a) })
+			{
+				object arg = trigger ? other : (object)new Collision { collider = other };
+				string m = (trigger ? "OnTrigger" : "OnCollision") + phase;
+				Engine.Send(self.gameObject, m, arg);
+				Rigidbody body = self.attachedRigidbody;
+				if (body != null && body.gameObject != self.gameObject) Engine.Send(body.gameObject, m, arg);
+			}
+		}
 	}
 }
