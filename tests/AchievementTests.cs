@@ -8,12 +8,9 @@ using Xunit;
 [CollectionDefinition("Engine in-process", DisableParallelization = true)]
 public class EngineInProcess { }
 
-// The in-process tests share the engine's static state with nothing running beside them; each
-// starts its own data folder and resets the manager's achievements there.
-[Collection("Engine in-process")]
 public class AchievementTests
 {
-	static readonly string Bundled = Path.Combine(AppContext.BaseDirectory, "Resources", "Achievements");
+	public static readonly string Bundled = Path.Combine(AppContext.BaseDirectory, "Resources", "Achievements");
 
 	[Fact]
 	public void UnlockingTheFirstWeaponShowsThePopupAndSavesTheAchievementAndPoints()
@@ -37,17 +34,29 @@ public class AchievementTests
 		Assert.Contains("WeaponsUnlocked = 1\n", run);
 		Assert.Contains("GoldSpent = 100\n", run);
 		Assert.False(SavedLocked(data, "Upgrader"));
-		foreach (string output in new[] { run, Host.Run("show Canvas/Points\n" + list, data).Replace("\r", "") })
+		string restart = Host.Run("show Canvas/Points\n" + list, data).Replace("\r", "");
+		Assert.Contains("Canvas/Points = 10/" + total + "\n", restart);
+		foreach (string output in new[] { run, restart })
 		{
-			Assert.Equal(files.Length, Regex.Matches(output, @"/Title = ").Count);
+			Assert.Equal(files.Length, Regex.Matches(output, @"Element[^/]*/Title = ").Count);
 			Assert.Equal(files.Length - 1, Regex.Matches(output, @"/achievementIcon = Locked").Count);
 			Assert.Contains("/Description = You unlocked your first weapon.\n", output);
 			foreach (string f in files.Where(f => !f.EndsWith("Upgrader.json")))
 				Assert.Contains("/Description = " + Newtonsoft.Json.JsonConvert.DeserializeObject<AchievementDataModel>(File.ReadAllText(f)).preEarnedDescription + "\n", output);
 		}
-		Assert.Contains("Canvas/Points = 10/" + total + "\n", Host.Run("show Canvas/Points", data).Replace("\r", ""));
 	}
 
+	public static bool SavedLocked(string dir, string name)
+	{
+		return Newtonsoft.Json.JsonConvert.DeserializeObject<AchievementDataModel>(File.ReadAllText(Path.Combine(dir, "ZALVITIAAchievements", name + ".json"))).isLocked;
+	}
+}
+
+// In-process: the engine's static state is shared with nothing running beside these; each starts
+// its own data folder and resets the manager's achievements there.
+[Collection("Engine in-process")]
+public class AchievementRuleTests
+{
 	static ZALVITIAAchievementManager Fresh(out string dir)
 	{
 		dir = Host.NewDataDir();
@@ -65,11 +74,6 @@ public class AchievementTests
 
 	static string Title(ZALVITIAAchievementManager m) { return m.statusUpdatePrefab.transform.Find("Title").GetComponent<UnityEngine.UI.Text>().text; }
 
-	static bool SavedLocked(string dir, string name)
-	{
-		return Newtonsoft.Json.JsonConvert.DeserializeObject<AchievementDataModel>(File.ReadAllText(Path.Combine(dir, "ZALVITIAAchievements", name + ".json"))).isLocked;
-	}
-
 	[Fact]
 	public void OnlyExactThresholdsTriggerAndTwoAtOnceShowOneAfterTheOther()
 	{
@@ -82,15 +86,15 @@ public class AchievementTests
 		DataHolder.WeaponsUnlocked = 1;
 		EngineHost.RunFrame();
 		Assert.Equal("Zombie Hunter Pupil", Title(manager));
-		Assert.True(SavedLocked(dir, "Upgrader"));
+		Assert.True(AchievementTests.SavedLocked(dir, "Upgrader"));
 		Wait(3.8f);
 		Assert.True(Shown(manager));
 		Assert.Equal("Upgrader", Title(manager));
-		Assert.False(SavedLocked(dir, "Upgrader"));
+		Assert.False(AchievementTests.SavedLocked(dir, "Upgrader"));
 		Assert.Equal(20, DataHolder.AchievementPoints);
 		Wait(3.8f);
 		Assert.False(Shown(manager));
-		Assert.Equal(Directory.GetFiles(Bundled).Length, ZALVITIAAchievementManager.Achievements.Count);
+		Assert.Equal(Directory.GetFiles(AchievementTests.Bundled).Length, ZALVITIAAchievementManager.Achievements.Count);
 	}
 
 	[Fact]
@@ -100,6 +104,6 @@ public class AchievementTests
 		var data = new AchievementDataModel { referenceName = "Daily Hunt", isLocked = true, isHidden = true, achievableMoreThanOnce = true };
 		data.UnlockAchievement();
 		Assert.True(data.isLocked);
-		Assert.True(SavedLocked(Application.persistentDataPath, "DailyHunt"));
+		Assert.True(AchievementTests.SavedLocked(Application.persistentDataPath, "DailyHunt"));
 	}
 }

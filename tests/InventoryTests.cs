@@ -52,7 +52,7 @@ public class InventoryTests
 		foreach (string saved in new[] { "\"GoldSpent\": 750", "\"WeaponsUnlocked\": 1", "\"SkinsUnlocked\": 1", "\"RedNinja\": 1" }) Assert.Contains(saved, prefs);
 		Assert.Contains("\"IsLocked\":false", Saved(data, "MenuInventoryItems/ORWeapons/Pistol.json"));
 		Assert.Contains("\"IsLocked\":false", Saved(data, "MenuInventoryItems/ORArmors/Heavy Plate.json"));
-		Assert.Contains("\"isLocked\":false", Saved(data, "ZALVITIAAchievements/Upgrader.json"));
+		Assert.Contains("\"isLocked\": false", Saved(data, "ZALVITIAAchievements/Upgrader.json"));
 
 		string again = Host.Run("click Canvas/Inventory\nclick " + IV + "Tabs/Skins\nshow " + IV + "Lists/Skins\nshow Soldier", data).Replace("\r", "");
 		Assert.Contains("Content" + Item + "[2]/Name = Red Ninja\n" + IV + "Lists/Skins/Content" + Item + "[2]/Full\n", again);

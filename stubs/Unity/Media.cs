@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -207,12 +208,13 @@ namespace UnityEngine
 		internal static void Contacts(List<Collider> all)
 		{
 			var now = new HashSet<(Collider, Collider)>();
+			all.RemoveAll(c => !Live(c));
+			Rigidbody[] body = all.Select(c => c.attachedRigidbody).ToArray();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if (!Live(a) || !Live(b) || ra == rb || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+					if (body[i] == body[j] || !Live(a) || !Live(b) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
 					Vector3 d = a.Center - b.Center, e = a.Extents + b.Extents;
 					if (Math.Abs(d.x) > e.x || Math.Abs(d.y) > e.y || Math.Abs(d.z) > e.z) continue;
 					now.Add((a, b));
