@@ -55,6 +55,7 @@ public static class Program
 			case "drag": Drag(Find(a[0]), Find(a[1])); break;
 			case "key": EngineHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
 			case "send":
+				if (a.Length > 2 && Scenes.SendRpc(Find(a[0]), a[1], a.Skip(2).ToArray())) break;
 				if (a.Length > 2) Find(a[0]).SendMessage(a[1], float.Parse(a[2]));
 				else Find(a[0]).SendMessage(a[1]);
 				break;

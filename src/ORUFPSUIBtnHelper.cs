@@ -13,7 +13,8 @@ public class ORUFPSUIBtnHelper : MonoBehaviour {
         playerEvh.Unregister(this);
     }
 
-    void Start () {
+    // Was Start: OnDisable drops the click listener, so a button the sniper scope had hidden never worked again.
+    void OnEnable () {
         playerEvh = GameObject.FindGameObjectWithTag("Player").GetComponent<vp_FPPlayerEventHandler>();
         if(m_btn == null)
         {
