@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -66,5 +67,36 @@ public class MatchTests
 		// Sniper mode is turned off, which hides the team scores outside Team Death Match.
 		Assert.DoesNotContain("RootUI/MainPanel/TeamScore", o);
 		Assert.Contains("RootUI/MainPanel/TimeLeft = 0:00\n", o);
+	}
+}
+
+[Xunit.Collection("Engine in-process")]
+public class RankingTests : System.IDisposable
+{
+	public void Dispose() { PhotonNetwork.LeaveRoom(); Wait(0.05f); }
+
+	static void Wait(float s) { for (float t = 0; t < s; t += UnityEngine.Time.Frame) UnityEngine.EngineHost.RunFrame(); }
+
+	[Fact]
+	public void PauseRanksPlayersByKills()
+	{
+		UnityEngine.EngineHost.SetPaths(System.AppContext.BaseDirectory, Host.NewDataDir());
+		PhotonNetwork.LeaveRoom();
+		Scenes.Register();
+		PhotonNetwork.ConnectUsingSettings("1");
+		Wait(0.05f);
+		PhotonNetwork.CreateRoom(null, new RoomOptions { CustomRoomProperties = new ExitGames.Client.Photon.Hashtable { { "mapID", 0 }, { "gmod", 0 } } }, null);
+		Wait(0.05f);
+		UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+		Wait(0.05f);
+		PhotonServer.AddRemotePlayer("Bob").SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "frag", 3 } });
+		PhotonServer.AddRemotePlayer("Ann").SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "frag", 1 } });
+		Wait(0.05f);
+		PauseViewController.Instance.PresentViewController();
+		Wait(0.05f);
+		UnityEngine.Transform names = Program.Find("PauseViewController(Clone)/Single/Players/Names").transform, kills = names.parent.Find("Kills");
+		Assert.Equal(new[] { "Bob", "Ann", PhotonNetwork.player.NickName }, Enumerable.Range(0, 3).Select(i => names.GetChild(i).GetComponent<UnityEngine.UI.Text>().text));
+		Assert.Equal(new[] { "3", "1", "0" }, Enumerable.Range(0, 3).Select(i => kills.GetChild(i).GetComponent<UnityEngine.UI.Text>().text));
+		PauseViewController.Instance.CloseViewController();
 	}
 }
