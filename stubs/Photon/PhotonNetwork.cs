@@ -46,7 +46,7 @@ public static class PhotonNetwork
 	static void Send(string callback, object arg = null)
 	{
 		foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-			if (mb) Call(mb, callback, arg);
+			if (mb) Engine.Call(mb, callback, arg);
 	}
 
 	// Calls the first method of that name taking at most args.Length of the arguments.

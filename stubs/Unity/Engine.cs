@@ -186,22 +186,23 @@ namespace UnityEngine
 			return invokes.Any(i => i.owner == owner && i.method == method);
 		}
 
-		static void ForEachBehaviour(string method)
+		static void ForEachBehaviour(MonoBehaviour[] all, string method)
 		{
-			foreach (GameObject g in SceneObjects().ToArray())
-				foreach (Component c in g.components.ToArray())
-					if (c is MonoBehaviour b && b.started && !c.destroyed && b.isActiveAndEnabled) Call(b, method);
+			foreach (MonoBehaviour b in all)
+				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, method);
 		}
 
 		internal static void Frame()
 		{
 			Time.Advance();
-			foreach (GameObject g in SceneObjects().ToArray())
-				foreach (Component c in g.components.ToArray())
-					if (c is MonoBehaviour b && !b.started && b.awoken && !c.destroyed && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
-			ForEachBehaviour("FixedUpdate");
+			// One walk of the scene a frame: what is created during the frame is not started, so it
+			// would get no FixedUpdate, Update or LateUpdate before the next frame anyway.
+			MonoBehaviour[] all = SceneObjects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray();
+			foreach (MonoBehaviour b in all)
+				if (!b.started && b.awoken && !b.destroyed && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
+			ForEachBehaviour(all, "FixedUpdate");
 			Physics.Contacts(SceneObjects().SelectMany(g => g.components).OfType<Collider>().ToList());
-			ForEachBehaviour("Update");
+			ForEachBehaviour(all, "Update");
 			RunCoroutines(false);
 			foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
 			{
@@ -210,7 +211,7 @@ namespace UnityEngine
 				if (!inv.owner.destroyed) Call(inv.owner, inv.method);
 			}
 			EngineHost.RaiseFrameTick();
-			ForEachBehaviour("LateUpdate");
+			ForEachBehaviour(all, "LateUpdate");
 			RunCoroutines(true);
 			foreach (var d in destroys.Where(d => d.at <= Time.time).ToList()) { destroys.Remove(d); DestroyNow(d.obj); }
 			Input.EndFrame();
