@@ -4,9 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
-
-[CollectionDefinition("Engine in-process", DisableParallelization = true)]
-public class EngineInProcess { }
+using static EngineInProcess;
 
 public class AchievementTests
 {
@@ -67,8 +65,6 @@ public class AchievementRuleTests
 		manager.ResetAchievements();
 		return manager;
 	}
-
-	static void Wait(float seconds) { for (float t = 0; t < seconds; t += Time.Frame) EngineHost.RunFrame(); }
 
 	static bool Shown(ZALVITIAAchievementManager m) { return m.statusUpdatePrefab.GetComponent<Animator>().GetBool("Start"); }
 

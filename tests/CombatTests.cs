@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static EngineInProcess;
 using Object = UnityEngine.Object;
 
 [Collection("Engine in-process")]
@@ -55,8 +56,6 @@ public class CombatTests
 		Assert.Contains("TeamScore/Red = 10\n", o);
 		Assert.Contains("RPC RefreshScores on view", File.ReadAllText(Path.Combine(data, "Player.log")));
 	}
-
-	static void Frames(int n) { for (int i = 0; i < n; i++) EngineHost.RunFrame(); }
 
 	static void Room(bool master)
 	{

@@ -2,6 +2,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
 
 public static class Host
 {
@@ -29,5 +32,28 @@ public static class Host
 		p.WaitForExit(120000);
 		Console.Error.Write(err.Result);
 		return output;
+	}
+}
+
+// Tests that run the engine in this process share its static state: they run one at a time.
+[CollectionDefinition("Engine in-process", DisableParallelization = true)]
+public class EngineInProcess
+{
+	public static void Frames(int n) { for (int i = 0; i < n; i++) EngineHost.RunFrame(); }
+	public static void Wait(float s) { for (float t = 0; t < s; t += Time.Frame) EngineHost.RunFrame(); }
+
+	// A level of the given mode, built in process in a room of the stand-in server.
+	public static vp_FPPlayerEventHandler Level(int gmod)
+	{
+		EngineHost.SetPaths(AppContext.BaseDirectory, Host.NewDataDir());
+		PhotonNetwork.LeaveRoom();
+		Scenes.Register();
+		PhotonNetwork.ConnectUsingSettings("1");
+		Wait(0.05f);
+		PhotonNetwork.CreateRoom(null, new RoomOptions { CustomRoomProperties = new ExitGames.Client.Photon.Hashtable { { "mapID", 0 }, { "gmod", gmod } } }, null);
+		Wait(0.05f);
+		SceneManager.LoadScene(1);
+		Wait(0.05f);
+		return Scenes.Player.GetComponent<vp_FPPlayerEventHandler>();
 	}
 }

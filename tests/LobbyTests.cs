@@ -6,6 +6,7 @@ using ORUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static EngineInProcess;
 
 [Collection("Engine in-process")]
 public class LobbyTests
@@ -40,8 +41,6 @@ public class LobbyTests
 		Assert.Equal("Fantasy|Port|Undead|Racer|Undead|Port|Setting room open|Created Room in Team DeathMatch Lobby lobby",
 			string.Join("|", Regex.Matches(log, @"^(?:currentMap: |(?=Setting room|Created Room))(.*?) ?\r?$", RegexOptions.Multiline).Select(m => m.Groups[1].Value)));
 	}
-
-	static void Frames(int n) { for (int i = 0; i < n; i++) EngineHost.RunFrame(); }
 
 	static string Alert()
 	{

@@ -2,6 +2,7 @@ using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static EngineInProcess;
 
 public class MatchTests
 {
@@ -75,20 +76,10 @@ public class RankingTests : System.IDisposable
 {
 	public void Dispose() { PhotonNetwork.LeaveRoom(); Wait(0.05f); }
 
-	static void Wait(float s) { for (float t = 0; t < s; t += UnityEngine.Time.Frame) UnityEngine.EngineHost.RunFrame(); }
-
 	[Fact]
 	public void PauseRanksPlayersByKills()
 	{
-		UnityEngine.EngineHost.SetPaths(System.AppContext.BaseDirectory, Host.NewDataDir());
-		PhotonNetwork.LeaveRoom();
-		Scenes.Register();
-		PhotonNetwork.ConnectUsingSettings("1");
-		Wait(0.05f);
-		PhotonNetwork.CreateRoom(null, new RoomOptions { CustomRoomProperties = new ExitGames.Client.Photon.Hashtable { { "mapID", 0 }, { "gmod", 0 } } }, null);
-		Wait(0.05f);
-		UnityEngine.SceneManagement.SceneManager.LoadScene(1);
-		Wait(0.05f);
+		Level(0);
 		PhotonServer.AddRemotePlayer("Bob").SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "frag", 3 } });
 		PhotonServer.AddRemotePlayer("Ann").SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "frag", 1 } });
 		Wait(0.05f);

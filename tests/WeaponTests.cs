@@ -4,28 +4,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static EngineInProcess;
 
 [Collection("Engine in-process")]
 public class WeaponTests : IDisposable
 {
 	public void Dispose() { PhotonNetwork.LeaveRoom(); Wait(0.05f); }
-
-	static void Wait(float s) { for (float t = 0; t < s; t += Time.Frame) EngineHost.RunFrame(); }
-
-	// A level of the given mode, built in process in a room of the stand-in server.
-	static vp_FPPlayerEventHandler Level(int gmod)
-	{
-		EngineHost.SetPaths(AppContext.BaseDirectory, Host.NewDataDir());
-		PhotonNetwork.LeaveRoom();
-		Scenes.Register();
-		PhotonNetwork.ConnectUsingSettings("1");
-		Wait(0.05f);
-		PhotonNetwork.CreateRoom(null, new RoomOptions { CustomRoomProperties = new Hashtable { { "mapID", 0 }, { "gmod", gmod } } }, null);
-		Wait(0.05f);
-		SceneManager.LoadScene(1);
-		Wait(0.05f);
-		return Scenes.Player.GetComponent<vp_FPPlayerEventHandler>();
-	}
 
 	static void Click(string path) { Program.Find(path).GetComponent<Button>().onClick.Invoke(); }
 
