@@ -20,11 +20,6 @@ public static partial class Scenes
 		return go;
 	}
 
-	static Text Txt(string name, Transform parent, float x, float y)
-	{
-		return UI(name, parent, x, y, 300, 40, typeof(Text)).GetComponent<Text>();
-	}
-
 	static partial void LevelMatch(int index)
 	{
 		Player = Tagged("Player", "Player", Vector3.zero, typeof(vp_FPController), typeof(vp_FPPlayerEventHandler), typeof(vp_PlayerDamageHandler), typeof(PCmover), typeof(vp_InputMobile));

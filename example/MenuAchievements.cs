@@ -22,7 +22,7 @@ public static partial class Scenes
 		string[] stats = { "ZombiesKilled", "PlayersKilled", "WeaponsUnlocked", "SkinsUnlocked", null, "MatchesPlayed", "GoldCollected", "GoldSpent" };
 		var values = new Text[stats.Length];
 		for (int i = 0; i < stats.Length; i++)
-			if (stats[i] != null) values[i] = UI(stats[i], view.transform, 0, 200 - i * 50, 300, 40, typeof(Text)).GetComponent<Text>();
+			if (stats[i] != null) values[i] = Txt(stats[i], view.transform, 0, 200 - i * 50);
 		view.AddComponent<ZALVITIAProgress>().statValues = values;
 		Btn("Close", view.transform, 250, 220, () => view.SetActive(false));
 		view.SetActive(false);

@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -55,7 +56,7 @@ public static class Program
 			case "drag": Drag(Find(a[0]), Find(a[1])); break;
 			case "key": EngineHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
 			case "send":
-				if (a.Length > 2 && Scenes.SendRpc(Find(a[0]), a[1], a.Skip(2).ToArray())) break;
+				if (a.Length > 2 && SendRpc(Find(a[0]), a[1], a.Skip(2).ToArray())) break;
 				if (a.Length > 2) Find(a[0]).SendMessage(a[1], float.Parse(a[2]));
 				else Find(a[0]).SendMessage(a[1]);
 				break;
@@ -64,6 +65,19 @@ public static class Program
 			case "show": Show(rest); break;
 			default: Console.Error.WriteLine("unknown command: " + w[0]); break;
 		}
+	}
+
+	// For the host's `send PATH METHOD NUMBER...`: a [PunRPC] method of that name on the object
+	// is called through its PhotonView, as a message from the network, the numbers taking the
+	// method's parameter types. False when there is none (then it is a SendMessage).
+	static bool SendRpc(GameObject go, string method, string[] numbers)
+	{
+		MethodInfo m = go.GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			.FirstOrDefault(x => x.Name == method && x.IsDefined(typeof(PunRPC), true) && x.GetParameters().Length == numbers.Length);
+		PhotonView view = go.GetComponent<PhotonView>();
+		if (m == null || view == null) return false;
+		view.RPC(method, PhotonTargets.All, m.GetParameters().Select((p, i) => System.Convert.ChangeType(float.Parse(numbers[i]), p.ParameterType)).ToArray());
+		return true;
 	}
 
 	static void Drag(GameObject from, GameObject to)

@@ -46,10 +46,14 @@ public static partial class Scenes
 		return b;
 	}
 
+	public static Text Txt(string name, Transform parent, float x, float y)
+	{
+		return UI(name, parent, x, y, 300, 40, typeof(Text)).GetComponent<Text>();
+	}
+
 	public static T Label<T>(string name, Transform parent, float x, float y) where T : Component
 	{
-		GameObject go = UI(name, parent, x, y, 300, 40, typeof(Text), typeof(T));
-		return go.GetComponent<T>();
+		return Txt(name, parent, x, y).gameObject.AddComponent<T>();
 	}
 
 	static void BuildMenu()
