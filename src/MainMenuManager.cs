@@ -17,5 +17,7 @@ public class MainMenuManager : MonoBehaviour
     public void CloseInventory()
     {
         InventoryViewController.Instance.CloseViewController();
+        // The menu model puts on the armor equipped in the view.
+        FindObjectOfType<ZALVITIAUpdateMenuSkin>().ShowArmor(DataHolder.CurrentArmor);
     }
 }

@@ -13,7 +13,7 @@ public class ORUFPSUIBtnHelper : MonoBehaviour {
         playerEvh.Unregister(this);
     }
 
-    // Was Start: OnDisable drops the click listener, so a button the sniper scope had hidden never worked again.
+    // Runs on every enable, as OnDisable removes the click listener.
     void OnEnable () {
         playerEvh = GameObject.FindGameObjectWithTag("Player").GetComponent<vp_FPPlayerEventHandler>();
         if(m_btn == null)

@@ -68,9 +68,6 @@ public class PauseViewController : ORUIViewController<PauseViewController> {
 	protected override void OnViewControllerOpened() {
 		base.OnViewControllerOpened();
 		playerEvh.AllowGameplayInput.Set( false );
-		// Mend: the rows of an earlier opening were kept, so every pause listed each player again.
-		foreach ( Transform parent in new[] { SingleParent, TeamBlueParent, TeamRedParent } )
-			foreach ( Transform column in parent ) foreach ( Transform row in column ) Destroy( row.gameObject );
 		// List the scores in order
 
 		var rankList = new ScoreElement[PhotonNetwork.playerList.Length];

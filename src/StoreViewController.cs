@@ -10,7 +10,6 @@ public class StoreViewController : ORUIViewController<StoreViewController>
 	public StoreButton storeBtnPrefab;
 	public RectTransform contentParentTransform;
 	public Sprite[] coinSprites;
-	bool itemsListed;
 
 	public override string ResourceName
 	{
@@ -82,9 +81,6 @@ public class StoreViewController : ORUIViewController<StoreViewController>
     public void InitStoreItems(Product[] products)
     {
         print("@InitStoreItems " + products.Length);
-        // Mend: each opening listed the products again (the first button then bought twice); list them once.
-        if (itemsListed) return;
-        itemsListed = true;
 
         for (int i = 0; i < products.Length; i++)
         {

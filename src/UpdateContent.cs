@@ -266,8 +266,8 @@ public class UpdateContent : MonoBehaviour {
 		// The unlock flag is saved before the stored button is clicked again, so that click takes
 		// the unlocked branch and selects the skin.
 		DataHolder.PayGold(pricetopay);
-		// Mend: setting selectedTextureName to the label threw in SkinChanged (no such skin) before
-		// the unlock; the click below selects it. Unlock via the skin data so the inventory sees it.
+		// The skin data saves the unlock where the inventory reads it; the click below selects the
+		// skin.
 		DataHolder.ORSkinData[skinButtons[buttonToPress].name].Unlock();
 		buttonToPress.SimulateClick();
 		buttonToPress = null;

@@ -89,15 +89,10 @@ public class ZALVITIAInventory : MonoBehaviour
     
     void OnEnable()
     {
-        // The model lookup is rebuilt on every enable; items stay equipped while the view is closed,
-        // so the last equipped weapon's model shows again (hiding them all left none on a reopen).
+        // The model lookup is rebuilt on every enable, and all models start hidden until an item
+        // registers.
         weaponRenderers = ParseWeaponModels();
         HideWeapons();
-        IEquippable shownWeapon = equippedItems.FindLast(x => x.itemType == ItemCategory.WEAPON);
-        if (shownWeapon != null)
-        {
-            ShowWeapon(((ZALVITIAInventoryItemData)((OREquippableMenuItemController)shownWeapon).itemData).rawname);
-        }
         for (int i = 0; i < equipmentSlots.Count; i++)
         {
             // Handlers are added here and removed in OnDisable, so repeated enables never

@@ -17,7 +17,7 @@ public class AchievementTests
 		int total = files.Sum(f => int.Parse(Regex.Match(File.ReadAllText(f), @"""pointValue"": (\d+)").Groups[1].Value));
 		string data = Host.NewDataDir();
 		const string list = "click Canvas/Achievements\nframes 2\nshow ZALVITIAAchievementViewController(Clone)\n";
-		string run = Host.Run("show Canvas/Points\nclick Canvas/Shop\ntest approve-purchase\nclick ShopViewController(Clone)/Content/StoreButton\n"
+		string run = Host.Run("show Canvas/Points\nclick Canvas/Achievements\nclick ZALVITIAAchievementViewController(Clone)/Close\nclick Canvas/Shop\ntest approve-purchase\nclick ShopViewController(Clone)/Content/StoreButton\n"
 			+ "click AlertViewController(Clone)/Buttons/Button\nclick ShopViewController(Clone)/Close\nclick Canvas/Inventory\nframes 2\n"
 			+ "click InventoryViewController(Clone)/Lists/Weapons/Content/MenuInvetoryItemPrefab(Clone)[1]/Unlock\nclick AlertViewController(Clone)/Buttons/Button(Clone)\n"
 			+ "show ZALVITIAAchievementManager(Clone)\nshow Canvas/Points\nwait 2.6\nshow ZALVITIAAchievementManager(Clone)\nwait 1.3\n"

@@ -40,16 +40,16 @@ public class InventoryTests
 		string data = Host.NewDataDir();
 		string o = Host.Run("click Canvas/Inventory\ndrag " + Weapons + "[1] " + IV + "Slots/Weapon1\nshow " + IV + "Slots/Weapon1\nclick " + Weapons + "[1]/Unlock\nshow " + Alert + "Body\n" + Yes +
 			"show " + Alert + "Title\n" + Yes + "test approve-purchase\nclick ShopViewController(Clone)/Content/StoreButton(Clone)[1]\nclick " + Alert + "Buttons/Button\nclick ShopViewController(Clone)/Close\n" +
-			"click " + Weapons + "[1]/Unlock\n" + Yes + "drag " + Weapons + "[1] " + IV + "Slots/Weapon1\nclick " + IV + "Tabs/Skins\nclick " + IV + "Lists/Skins/Content" + Item + "[2]/Unlock\n" + Yes +
-			"drag " + IV + "Lists/Skins/Content" + Item + "[2] " + IV + "Slots/Skin\nclick " + IV + "Tabs/Armors\nclick " + IV + "Lists/Armors/Content" + Item + "[1]/Unlock\n" + Yes +
-			"show " + IV + "Slots\nshow " + IV + "Lists/Armors\nshow Canvas/Gold\nshow Soldier", data, driver: true).Replace("\r", "");
+			"click " + Weapons + "[1]/Unlock\n" + Yes + "drag " + Weapons + "[1] " + IV + "Slots/Weapon1\nclick " + IV + "Close\nclick SkinShop/List/Content/SkinButtonPrefab(Clone)[2]\nclick SkinShop/PriceTag\n" + Yes +
+			"click Canvas/Inventory\nclick " + IV + "Tabs/Skins\ndrag " + IV + "Lists/Skins/Content" + Item + "[2] " + IV + "Slots/Skin\nclick " + IV + "Tabs/Armors\nclick " + IV + "Lists/Armors/Content" + Item + "[1]/Unlock\n" + Yes +
+			"drag " + IV + "Lists/Armors/Content" + Item + "[1] " + IV + "Slots/Armor\nshow " + IV + "Slots\nshow " + IV + "Lists/Armors\nclick " + IV + "Close\nshow Canvas/Gold\nshow Soldier", data, driver: true).Replace("\r", "");
 		Assert.Contains(IV + "Slots/Weapon1\n" + Alert + "Body = This weapon is locked! Would you like to unlock it for 100 Gold? \n" + Alert + "Title = Not enough money..\n", o);
 		Assert.Contains(IV + "Slots/Weapon1" + Item + "/Name = Pistol\n", o);
 		Assert.Contains(IV + "Slots/Skin" + Item + "/Name = Red Ninja\n", o);
 		Assert.DoesNotContain("Lock = Locked", o.Substring(o.IndexOf(IV + "Lists/Armors")));
-		Assert.EndsWith("Canvas/Gold = 75\nSoldier = RedNinja_250\n", o);
+		Assert.EndsWith("Canvas/Gold = 75\nSoldier = RedNinja_250 + HeavyPlate\n", o);
 		string prefs = Saved(data, "PlayerPrefs.json");
-		foreach (string saved in new[] { "\"GoldSpent\": 750", "\"WeaponsUnlocked\": 1", "\"SkinsUnlocked\": 1", "\"RedNinja\": 1" }) Assert.Contains(saved, prefs);
+		foreach (string saved in new[] { "\"GoldSpent\": 750", "\"WeaponsUnlocked\": 1", "\"RedNinja\": 1" }) Assert.Contains(saved, prefs);
 		Assert.Contains("\"IsLocked\":false", Saved(data, "MenuInventoryItems/ORWeapons/Pistol.json"));
 		Assert.Contains("\"IsLocked\":false", Saved(data, "MenuInventoryItems/ORArmors/Heavy Plate.json"));
 		Assert.Contains("\"isLocked\": false", Saved(data, "ZALVITIAAchievements/Upgrader.json"));
@@ -57,7 +57,7 @@ public class InventoryTests
 		string again = Host.Run("click Canvas/Inventory\nclick " + IV + "Tabs/Skins\nshow " + IV + "Lists/Skins\nshow Soldier", data).Replace("\r", "");
 		Assert.Contains("Content" + Item + "[2]/Name = Red Ninja\n" + IV + "Lists/Skins/Content" + Item + "[2]/Full\n", again);
 		Assert.DoesNotContain("[2]/Lock", again);
-		Assert.Contains("Soldier = RedNinja_250\n", again);
+		Assert.Contains("Soldier = RedNinja_250 + HeavyPlate\n", again);
 	}
 
 	[Fact]

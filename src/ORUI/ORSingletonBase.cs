@@ -5,16 +5,24 @@ namespace ORUI
 {
     /// <summary>
     /// Instance: the one in the scene, else the prefab Resources/ResourceName instantiated and kept
-    /// across scenes, else a new object with T.
+    /// across scenes, else a new object with T. A closed view is built again when next asked for,
+    /// so it opens on the current state; the old one goes at once, so that nothing finds it.
     /// </summary>
     public class ORSingletonBase<T> : MonoBehaviour where T : ORSingletonBase<T>
     {
         static T _instance;
 
+        protected bool isClosed;
+
         public static T Instance
         {
             get
             {
+                if (_instance != null && _instance.isClosed)
+                {
+                    DestroyImmediate(_instance.gameObject);
+                    _instance = null;
+                }
                 if (_instance == null)
                 {
                     _instance = FindObjectOfType<T>();

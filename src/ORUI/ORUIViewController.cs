@@ -22,6 +22,7 @@ namespace ORUI
                 AlreadyPresentedDefaultBehaviour(animation != null, finished);
                 return;
             }
+            isClosed = false;
             gameObject.SetActive(true);
             ORUIManager.Register(this);
             OnViewControllerOpened();
@@ -46,6 +47,7 @@ namespace ORUI
             ORUIManager.Unregister(this);
             OnViewControllerClosed();
             gameObject.SetActive(false);
+            isClosed = true;
         }
 
         public void CloseViewController()

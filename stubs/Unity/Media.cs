@@ -174,7 +174,8 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	// Host-facing: lets the host's show print a TextMesh's text and a Renderer's main texture.
+	// Host-facing: lets the host's show print a TextMesh's text and a Renderer's main texture (and a
+	// second one, "_MainTex2", after a " + ").
 	public static class MediaHost
 	{
 		static bool registered;
@@ -187,7 +188,9 @@ namespace UnityEngine
 				var t = go.GetComponent<TextMesh>();
 				if (t != null) return t.text;
 				var r = go.GetComponent<Renderer>();
-				return r != null && r.enabled && r.sharedMaterial != null && r.sharedMaterial.mainTexture != null ? r.sharedMaterial.mainTexture.name : null;
+				if (r == null || !r.enabled || r.sharedMaterial == null || r.sharedMaterial.mainTexture == null) return null;
+				Texture second = r.sharedMaterial.GetTexture("_MainTex2");
+				return r.sharedMaterial.mainTexture.name + (second != null ? " + " + second.name : "");
 			};
 		}
 	}

@@ -183,6 +183,7 @@ namespace UnityEngine
 		static GameObject Path(GameObject root, string path)
 		{
 			if (path == "." || path == "") return root;
+			if (path.StartsWith("res:")) return Resources.Load<GameObject>(path.Substring(4));
 			Transform t = root.transform.Find(path);
 			if (t == null) throw new InvalidOperationException("Prefab path not found: " + path);
 			return t.gameObject;
