@@ -76,7 +76,8 @@ public static partial class Scenes
 		messenger.currentCanvas = RootUI.GetComponent<Canvas>();
 		messenger.textSample = UI("Message", messenger.transform, 0, 100, 600, 40, typeof(ZALVITIAOnScreenMessage)).GetComponent<ZALVITIAOnScreenMessage>();
 
-		SniperMode = Obj("ORSniperMode", null, typeof(ORSniperMode)).GetComponent<ORSniperMode>();
+		// On the sniper weapon: its Scope button shows while the sniper is wielded.
+		SniperMode = FPSCamera.Find("4Sniper").gameObject.AddComponent<ORSniperMode>();
 		SniperMode.fpsCamera = FPSCamera.GetComponent<vp_FPCamera>();
 		SniperMode.playerEh = Player.GetComponent<vp_FPPlayerEventHandler>();
 		SniperMode.weaponCamera = weaponCam.GetComponent<Camera>();

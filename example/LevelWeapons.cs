@@ -1,5 +1,5 @@
-// Level scenes (1..4), the weapons part: fire, reload, zoom and scope buttons, the scope UI, weapon models
-// and position correctors, the level's sounds, and the in-game tutorial screen with its pulsing help button.
+// Level scenes (1..4), the weapons part: fire, reload, zoom and scope buttons, the scope UI, weapon models,
+// fire sounds and position correctors, the level's sounds, and the in-game tutorial screen with its pulsing help button.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,19 +19,22 @@ public static partial class Scenes
 		}
 		ui[3] = Label<UpdateExtraAmmo>("Ammo", MainPanel, -480, 320).gameObject;
 		SniperMode.zoomBtn = Btn("Scope", MainPanel, 560, -90, () => SniperMode.SetSniperMode(true)).gameObject;
+		SniperMode.zoomBtn.SetActive(false);
 		Btn("ScopeOff", SniperMode.lookPadSniper.transform, 560, -300, () => SniperMode.SetSniperMode(false));
 
 		GameObject model = Resources.Load<GameObject>("WeaponModel");
+		AudioClip clip = Resources.Load<AudioClip>("Sounds/beep");
 		foreach (Transform w in FPSCamera)
 		{
 			if (!w.GetComponent<vp_FPWeapon>()) continue;
 			w.GetComponent<vp_FPWeapon>().WeaponPrefab = model;
+			w.gameObject.AddComponent<AudioSource>();
+			w.GetComponent<vp_FPWeaponShooter>().SoundFire = clip;
 			WeaponPositionCorrector c = w.gameObject.AddComponent<WeaponPositionCorrector>();
 			c.animator = w.gameObject.AddComponent<Animator>();
 			c.correctedPosition = new Vector3(0f, -0.05f, 0.1f);
 		}
 
-		AudioClip clip = Resources.Load<AudioClip>("Sounds/beep");
 		GameObject box = Obj("Sounds", ScriptHolder.transform);
 		Func<int, AudioSource[]> src = n =>
 		{
@@ -60,7 +63,8 @@ public static partial class Scenes
 			(tut.tutorialSteps[i] = t.gameObject).SetActive(false);
 		}
 		Btn("Previous", screen.transform, -300, -300, tut.PreviousStep);
-		Btn("Next", screen.transform, 0, -300, tut.NextStep);
+		// Next past the last step ends the tutorial (back at step 0) and turns the screen off, as Skip does.
+		Btn("Next", screen.transform, 0, -300, () => { tut.NextStep(); if (tut.currentStep == 0) Stats.tutorialScreenOff(); });
 		Btn("Skip", screen.transform, 300, -300, () => { tut.SkipTutorial(); Stats.tutorialScreenOff(); });
 		screen.SetActive(false);
 		Stats.tutorialScreen = screen;

@@ -37,6 +37,7 @@ public class CombatTests
 		Assert.Contains("Score = SCORE - 20\n", shows[2]);
 		string log = File.ReadAllText(Path.Combine(data, "Player.log"));
 		Assert.Single(Regex.Matches(log, "OnStart_Dead"));
+		Assert.DoesNotContain("Trying to play sound effect", log);
 		Assert.Contains("afterRespawn 1\n", log.Replace("\r", ""));
 		JObject ints = (JObject)JObject.Parse(File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")))["ints"];
 		Assert.Equal(1, (int)ints["AllFrags"]);

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 using static EngineInProcess;
 
@@ -58,14 +59,14 @@ public class MatchTests
 	{
 		string o = Host.Run("click Canvas/Play\nclick CreateGameViewController(Clone)/Modes/TeamDeathMatch\nremote-room Other 0 1\n"
 			+ "click CreateGameViewController(Clone)/QuickPlay\nframes 5\nclick RootUI/MainPanel/Pause\nshow " + Pause + "Team\nclick " + Pause + "Leave\nframes 3\n"
-			+ Room("DeathMatch") + "wait 300\nshow", Host.NewDataDir());
+			+ Room("DeathMatch") + "key Alpha4\nwait 300\nshow", Host.NewDataDir());
 		Assert.Matches(@"Team/Red/Names/Label\(Clone\) = Player\d+\n", o);
 		Assert.Matches(@"Team/Blue/Names/Label\(Clone\) = Player\d+\n", o);
 		Assert.DoesNotContain("Red/Names/Label(Clone)[1]", o);
 		Assert.Contains(Pause + "Title = GAME OVER\n", o);
 		Assert.Matches(@"Single/Players/Names/Label\(Clone\) = Player\d+\n", o);
 		Assert.DoesNotContain("AlertViewController(Clone)", o);
-		// Sniper mode is turned off, which hides the team scores outside Team Death Match.
+		// With the sniper in hand, sniper mode is turned off, which hides the team scores outside Team Death Match.
 		Assert.DoesNotContain("RootUI/MainPanel/TeamScore", o);
 		Assert.Contains("RootUI/MainPanel/TimeLeft = 0:00\n", o);
 	}
@@ -76,10 +77,33 @@ public class RankingTests : System.IDisposable
 {
 	public void Dispose() { PhotonNetwork.LeaveRoom(); Wait(0.05f); }
 
+	// Coins dropped above the arena land on the floor; walking over one with the move pad picks it up.
 	[Fact]
-	public void PauseRanksPlayersByKills()
+	public void LandedCoinsArePickedUpByWalkingAndPauseRanksPlayersByKills()
 	{
 		Level(0);
+		foreach (ZALVITIAZombieAI z in Object.FindObjectsOfType<ZALVITIAZombieAI>()) Object.Destroy(z.gameObject);
+		Wait(7f);
+		droppedObject[] coins = Object.FindObjectsOfType<droppedObject>();
+		Assert.All(coins, c => Assert.Equal(0f, c.transform.position.y));
+		Transform player = Scenes.Player.transform;
+		droppedObject coin = coins.OrderBy(c => (c.transform.position - player.position).magnitude).First();
+		int gold = DataHolder.Gold;
+		Vector3 pad = Program.Find("RootUI/MainPanel/AnchorBottomLeft").transform.position;
+		EngineHost.SetMousePosition(pad);
+		EngineHost.SetMouseButton(0, true);
+		Frames(1);
+		for (int i = 0; i < 600 && coin; i++)
+		{
+			Vector3 d = coin.transform.position - player.position;
+			EngineHost.SetMousePosition(pad + new Vector3(d.x, d.z, 0f).normalized * 100f);
+			Frames(1);
+		}
+		EngineHost.SetMouseButton(0, false);
+		int picked = coins.Length - Object.FindObjectsOfType<droppedObject>().Length;
+		Assert.InRange(picked, 1, coins.Length);
+		Assert.Equal(gold + picked, DataHolder.Gold);
+
 		PhotonServer.AddRemotePlayer("Bob").SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "frag", 3 } });
 		PhotonServer.AddRemotePlayer("Ann").SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "frag", 1 } });
 		Wait(0.05f);

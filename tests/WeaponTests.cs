@@ -18,12 +18,14 @@ public class WeaponTests : IDisposable
 	{
 		const string IV = "InventoryViewController(Clone)/Help", C = "CreateGameViewController(Clone)/", M = "RootUI/MainPanel", T = "RootUI/TutorialScreen";
 		string o = Host.Run($"click Canvas/Inventory\nclick {IV}/Next\nclick {IV}/Next\nshow {IV}\nclick {IV}/Previous\nshow {IV}\nclick {IV}/Skip\n" +
-			$"click InventoryViewController(Clone)/Close\nclick Canvas/Play\nclick {C}Modes/DeathMatch\ntype {C}RoomName W\nclick {C}Create\nwait 1\nshow Player/FPSCamera\n" +
-			$"click {M}/Fire\nwait 0.5\nclick {M}/Fire\nwait 0.5\nclick {M}/Scope\nshow {M}\nclick {M}/LookPadSniper/ScopeOff\nshow {M}\nclick {M}/Fire\nwait 0.5\n" +
-			$"show {M}/Ammo\nclick {M}/Help\nclick {T}/Next\nshow {T}\nclick {T}/Previous\nshow {T}\nclick {T}/Skip\nshow RootUI", Host.NewDataDir()).Replace("\r", "");
+			$"click InventoryViewController(Clone)/Close\nclick Canvas/Play\nclick {C}Modes/DeathMatch\ntype {C}RoomName W\nclick {C}Create\nwait 1\nshow Player/FPSCamera\nkey Alpha4\n" +
+			$"click {M}/Fire\nwait 0.5\nclick {M}/Fire\nwait 0.5\nclick {M}/Scope\nshow {M}\nsend Player Damage2 1\nwait 3.5\nshow Player/FPSCamera\nshow {M}\nclick {M}/Fire\nwait 0.5\n" +
+			$"show {M}/Ammo\nclick {M}/Help\nclick {T}/Next\nshow {T}\nclick {T}/Previous\nshow {T}\nclick {T}/Next\nclick {T}/Next\nclick {T}/Next\nshow RootUI", Host.NewDataDir()).Replace("\r", "");
 		Assert.Contains(IV + "/Step3 = Buy ammo for your guns with gold.\n", o);
 		Assert.Contains(IV + "/Step2 = Unlock a locked item with gold.\n", o);
 		Assert.Contains("Player/FPSCamera/1Axe/axe_tier1(Clone)\n", o);
+		// Respawned with the sniper in hand, its Scope button shows again.
+		Assert.Contains("Player/FPSCamera\nPlayer/FPSCamera/4Sniper\n", o);
 		string[] ui = o.Split(M + "\n");
 		Assert.Contains(M + "/LookPadSniper/ScopeOff\n", ui[1]);
 		foreach (string e in new[] { "LookPad", "Fire", "Reload", "Zoom", "Ammo = Ammo Count - 3", "Scope" })
@@ -42,9 +44,11 @@ public class WeaponTests : IDisposable
 	public void FireSpendsAmmoElseReloadsZoomTogglesAndTheAttackEndRecoils()
 	{
 		vp_FPPlayerEventHandler p = Level(0);
+		p.CurrentWeaponIndex.Set(4);
 		DataHolder.ExtraAmmo = 1;
 		Click("RootUI/MainPanel/Fire");
 		Assert.Equal(0, DataHolder.ExtraAmmo);
+		Assert.True(Scenes.FPSCamera.GetChild(0).GetComponent<AudioSource>().isPlaying);
 		Assert.True(p.Attack.Active);
 		Wait(0.25f);
 		Assert.Equal(0f, Scenes.FPSCamera.localEulerAngles.x, 2);
@@ -62,19 +66,20 @@ public class WeaponTests : IDisposable
 		Click("RootUI/MainPanel/Zoom");
 		Assert.False(p.Zoom.Active);
 		Assert.DoesNotContain("Zoom", Scenes.SniperMode.fpsCamera.States);
-		Transform axe = Scenes.FPSCamera.GetChild(0);
+		Transform sniper = Scenes.SniperMode.transform;
 		foreach (bool shoot in new[] { true, false })
 		{
-			axe.GetComponent<Animator>().SetBool("Shoot", shoot);
+			sniper.GetComponent<Animator>().SetBool("Shoot", shoot);
 			EngineHost.RunFrame();
-			Assert.Equal(shoot ? -0.05f : 0f, axe.localPosition.y, 3);
+			Assert.Equal(shoot ? -0.05f : 0f, sniper.localPosition.y, 3);
 		}
 	}
 
 	[Fact]
 	public void ScopeHidesTheUIAndSwapsPadsAndCamerasUntilOffOrRespawn()
 	{
-		Level(1);
+		Level(1).CurrentWeaponIndex.Set(4);
+		Frames(1);
 		ORSniperMode m = Scenes.SniperMode;
 		foreach (bool on in new[] { true, false, true })
 		{
@@ -88,9 +93,12 @@ public class WeaponTests : IDisposable
 			Assert.Equal(on, m.fpsCamera.States.Contains("Sniper"));
 		}
 		Scenes.Player.GetComponent<vp_PlayerDamageHandler>().Damage2(1000f);
+		Frames(1);
+		Assert.False(m.gameObject.activeSelf || m.zoomBtn.activeSelf);
 		Wait(3.2f);
 		Assert.False(m.lookPadSniper.activeSelf);
 		Assert.DoesNotContain("Sniper", m.fpsCamera.States);
+		Assert.True(m.gameObject.activeSelf && m.zoomBtn.activeSelf);
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for UFPS (damage handlers): health, damage and death; the player's version respawns.
+// Stand-in for UFPS (damage handlers): health, damage and death; the player's version puts its weapon away and respawns.
 using System;
 using UnityEngine;
 
@@ -35,6 +35,7 @@ public class vp_PlayerDamageHandler : vp_DamageHandler
 	public static event Action EOnRespawned;
 	PhotonPlayer m_Attacker;
 	Vector3 m_DeathPosition;
+	int m_WieldedWeapon;
 
 	public void Damage2(float damage) { Damage2(damage, null); }
 
@@ -50,15 +51,21 @@ public class vp_PlayerDamageHandler : vp_DamageHandler
 		m_DeathPosition = transform.position;
 		if (DeathEffect != null) Instantiate(DeathEffect, transform.position, transform.rotation);
 		Invoke("Respawn", RespawnTime);
-		GetComponent<vp_FPPlayerEventHandler>().Dead.TryStart();
+		vp_FPPlayerEventHandler p = GetComponent<vp_FPPlayerEventHandler>();
+		p.Dead.TryStart();
+		// The weapon in hand is put away until the respawn.
+		m_WieldedWeapon = p.CurrentWeaponIndex.Get();
+		p.CurrentWeaponIndex.Set(0);
 		if (m_Attacker != null) playerScript.Instance.SendFragToPlayer(m_Attacker.ID);
 	}
 
 	void Respawn()
 	{
 		m_CurrentHealth = MaxHealth;
-		GetComponent<vp_FPPlayerEventHandler>().Dead.TryStop();
+		vp_FPPlayerEventHandler p = GetComponent<vp_FPPlayerEventHandler>();
+		p.Dead.TryStop();
 		if (EOnRespawned != null) EOnRespawned();
+		p.CurrentWeaponIndex.Set(m_WieldedWeapon);
 		playerScript.Instance.afterRespawn(m_DeathPosition, m_Attacker != null);
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for UFPS (player event handler): activities bound to OnStart_X/OnStop_X methods of registered objects, and values.
+// Stand-in for UFPS (player event handler): activities bound to OnStart_X/OnStop_X methods of registered objects, values,
+// and the number keys that wield a weapon.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -119,6 +120,9 @@ public class vp_FPPlayerEventHandler : MonoBehaviour
 
 	void Update()
 	{
+		// The number keys 1 to 4 wield that weapon, as UFPS's input does; not while dead.
+		for (int i = 1; i <= 4; i++)
+			if (Input.GetKeyDown(KeyCode.Alpha0 + i) && !Dead.Active) SetWeaponIndex(i);
 		foreach (vp_Activity a in Activities)
 			if (a.Active && a.AutoDuration > 0f && Time.time >= a.StopTime) a.TryStop();
 	}

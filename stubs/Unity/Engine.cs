@@ -201,6 +201,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in all)
 				if (!b.started && b.awoken && !b.destroyed && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
 			ForEachBehaviour(all, "FixedUpdate");
+			Physics.Fall(SceneObjects().SelectMany(g => g.components).OfType<Rigidbody>().ToList());
 			Physics.Contacts(SceneObjects().SelectMany(g => g.components).OfType<Collider>().ToList());
 			ForEachBehaviour(all, "Update");
 			RunCoroutines(false);

@@ -134,7 +134,11 @@ namespace UnityEngine
 		internal override Vector3 Center => transform.TransformPoint(center);
 	}
 
-	public class Rigidbody : Component { }
+	// Falls under Physics.gravity (see Physics.Fall).
+	public class Rigidbody : Component
+	{
+		internal Vector3 velocity;
+	}
 
 	// The object hit: its rigidbody's object when it has one, as in Unity.
 	public class Collision
@@ -195,11 +199,13 @@ namespace UnityEngine
 		}
 	}
 
-	// No physics world: no raycast hits. Contacts: after FixedUpdate, enabled colliders of active
-	// objects whose boxes (unrotated) overlap, of different bodies, at least one with a Rigidbody,
+	// No physics world: no raycast hits. After FixedUpdate, rigidbodies of active objects fall and rest
+	// on the arena's flat floor at height 0 (ground, not a collider). Contacts: then enabled colliders of
+	// active objects whose boxes (unrotated) overlap, of different bodies, at least one with a Rigidbody,
 	// on layers not ignored, get OnTrigger*/OnCollision* Enter/Stay/Exit (also on their body's object).
 	public static class Physics
 	{
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { hit = default; return false; }
@@ -207,6 +213,18 @@ namespace UnityEngine
 		public static bool GetIgnoreLayerCollision(int a, int b) => ignored.Contains((Math.Min(a, b), Math.Max(a, b)));
 
 		static bool Live(Collider c) => c && c.enabled && c.gameObject.activeInHierarchy;
+
+		internal static void Fall(IEnumerable<Rigidbody> bodies)
+		{
+			foreach (Rigidbody r in bodies)
+			{
+				if (!r.gameObject.activeInHierarchy) continue;
+				r.velocity += gravity * Time.fixedDeltaTime;
+				Vector3 p = r.transform.position + r.velocity * Time.fixedDeltaTime;
+				if (p.y <= 0f) { p.y = 0f; r.velocity = Vector3.zero; }
+				r.transform.position = p;
+			}
+		}
 
 		internal static void Contacts(List<Collider> all)
 		{
