@@ -201,8 +201,9 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in all)
 				if (!b.started && b.awoken && !b.destroyed && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
 			ForEachBehaviour(all, "FixedUpdate");
-			Physics.Fall(SceneObjects().SelectMany(g => g.components).OfType<Rigidbody>().ToList());
-			Physics.Contacts(SceneObjects().SelectMany(g => g.components).OfType<Collider>().ToList());
+			List<Component> components = SceneObjects().SelectMany(g => g.components).ToList();
+			Physics.Fall(components.OfType<Rigidbody>());
+			Physics.Contacts(components.OfType<Collider>().ToList());
 			ForEachBehaviour(all, "Update");
 			RunCoroutines(false);
 			foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
