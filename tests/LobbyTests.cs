@@ -32,13 +32,15 @@ public class LobbyTests
 		string step = "click " + V + "Next\nwait 0.3\n";
 		o = Host.Run("click Canvas/Play\nclick " + V + "Modes/TeamDeathMatch\ntype " + V + "RoomName My #Room!\nshow " + V + "RoomName\n" +
 			"click " + V + "QuickPlay\nshow AlertViewController(Clone)/Body\nclick AlertViewController(Clone)/Buttons/Button\n" + step + step + step +
-			"show " + V + "Next\nshow " + V + "Previous\nclick " + V + "Previous\nwait 0.3\nclick " + V + "Previous\nwait 0.3\nclick " + V + "Create\nshow Canvas", data);
+			"show " + V + "Next\nshow " + V + "Previous\nclick " + V + "Previous\nwait 0.3\nclick " + V + "Previous\nwait 0.3\nclick " + V + "Create\nshow Canvas\n" +
+			"wait 2\nclick RootUI/MainPanel/Pause\nclick PauseViewController(Clone)/Leave\nframes 3\nclick Canvas/Play\nframes 2\nshow " + V + "Modes\n" +
+			"click " + V + "Modes/Zombies\ntype " + V + "RoomName Bravo\nclick " + V + "Create", data);
 		Assert.Contains("RoomName = My Room\n", o);
 		Assert.Contains("Body = There is no open game to join, create one instead!", o);
-		Assert.EndsWith("Previous\n", o);
+		Assert.EndsWith("Previous\n" + V + "Modes\n" + V + "Modes/DeathMatch = off\n" + V + "Modes/TeamDeathMatch = on\n" + V + "Modes/Zombies = off\n", o);
 		Assert.DoesNotContain(V + "Next", o);
 		string log = File.ReadAllText(Path.Combine(data, "Player.log"));
-		Assert.Equal("Fantasy|Port|Undead|Racer|Undead|Port|Setting room open|Created Room in Team DeathMatch Lobby lobby",
+		Assert.Equal("Fantasy|Port|Undead|Racer|Undead|Port|Setting room open|Created Room in Team DeathMatch Lobby lobby|Setting room closed|Created Room in  lobby",
 			string.Join("|", Regex.Matches(log, @"^(?:currentMap: |(?=Setting room|Created Room))(.*?) ?\r?$", RegexOptions.Multiline).Select(m => m.Groups[1].Value)));
 	}
 

@@ -5,8 +5,9 @@ namespace ORUI
 {
     /// <summary>
     /// Instance: the one in the scene, else the prefab Resources/ResourceName instantiated and kept
-    /// across scenes, else a new object with T. A closed view is built again when next asked for,
-    /// so it opens on the current state; the old one goes at once, so that nothing finds it.
+    /// across scenes, else a new object with T. A closed view whose prefab sets buildAgainWhenClosed
+    /// is built again when next asked for, so it opens on the current state; the old one goes at
+    /// once, so that nothing finds it. Every other view is kept, with its state, when closed.
     /// </summary>
     public class ORSingletonBase<T> : MonoBehaviour where T : ORSingletonBase<T>
     {
@@ -14,11 +15,15 @@ namespace ORUI
 
         protected bool isClosed;
 
+        // Set in the prefabs of the views that fill their contents once from saved state, or add
+        // them again on every opening.
+        public bool buildAgainWhenClosed;
+
         public static T Instance
         {
             get
             {
-                if (_instance != null && _instance.isClosed)
+                if (_instance != null && _instance.isClosed && _instance.buildAgainWhenClosed)
                 {
                     DestroyImmediate(_instance.gameObject);
                     _instance = null;
