@@ -46,6 +46,7 @@ public class DamageOnContact : MonoBehaviour {
 		if (t == null || t.GetComponent<vp_PlayerDamageHandler>() == null || t.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth <= 0)
 		{
 			t = null;
+			isRunning = false;
 			yield break;
 		}
 

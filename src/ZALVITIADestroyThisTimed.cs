@@ -13,12 +13,13 @@ public class ZALVITIADestroyThisTimed : Photon.MonoBehaviour {
 	void DestroyTimed()
 	{
 		// Networked objects are removed only by the master client; non-masters leave them to the
-		// network destroy unless offline or in the editor.
+		// network destroy unless offline or in the editor. An object without a PhotonView is
+		// destroyed locally.
 		if (PhotonNetwork.isMasterClient && photonView != null)
 		{
 			PhotonNetwork.Destroy(gameObject);
 		}
-		else if (!PhotonNetwork.connected || Application.isEditor)
+		else if (photonView == null || !PhotonNetwork.connected || Application.isEditor)
 		{
 			Destroy(gameObject);
 		}

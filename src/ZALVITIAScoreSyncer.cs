@@ -135,7 +135,7 @@ public class ZALVITIAScoreSyncer : Photon.MonoBehaviour
 
 			Debug.Log("Player : " + PhotonNetwork.player.ID + PhotonNetwork.player.name + " fragcount is set to : " + _LocalFrag);
 
-			int kills = PlayerPrefs.GetInt("zalvitia_allfrags") + value;
+			int kills = PlayerPrefs.GetInt("zalvitia_allfrags") + 1;
 			PlayerPrefs.SetInt("zalvitia_allfrags", kills);
 			PlayerPrefs.Save();
 

@@ -96,13 +96,13 @@ public class aiScript : Photon.MonoBehaviour {
 	private void Start() {
 		AH = GameObject.Find( "scriptHolder" ).GetComponent<aiHelper>();
 		statS = GameObject.Find( "scriptHolder" ).GetComponent<statScript>();
-		aiValues = new aiValuesStruct( aiValuesArray[(int) aiType] );
 		myPos = transform.position;
 
 		if ( PhotonNetwork.isMasterClient ) {
 			aiType = (aiName) Random.Range( 0, 6 );
 			enemyGO[((int) aiType)].SetActive( true );
 		}
+		aiValues = new aiValuesStruct( aiValuesArray[(int) aiType] );
 		soundMAnager.playTeleportSound();
 	}
 
@@ -200,12 +200,14 @@ public class aiScript : Photon.MonoBehaviour {
 
 	void OnPhotonSerializeView( PhotonStream stream, PhotonMessageInfo info ) {
 		if ( stream.isWriting ) {
+			stream.SendNext( transform.position );
 			stream.SendNext( transform.rotation );
 			stream.SendNext( state );
 			stream.SendNext(myRoomCenter);
 			stream.SendNext( lastPlayerID );
 			stream.SendNext(aiType);
 		} else {
+			correctMonsterPos = (Vector3) stream.ReceiveNext();
 			transform.rotation = (Quaternion) stream.ReceiveNext();
 			state = (enemyState) stream.ReceiveNext();
 			myRoomCenter = (Vector3) stream.ReceiveNext();

@@ -60,6 +60,7 @@ public class droppedObject : Photon.MonoBehaviour {
 					t1.SetActive( false );
 				}
 				children[(int) myType].SetActive( true );
+				wasFirstSerialize = true;
 			}
 		}
 	}

@@ -42,8 +42,9 @@ public class hiderSeekerStats : MonoBehaviour {
 
 	public static bool sameCast(int id, int id2)
 	{
-		int id1IsA = -1;
-		int id2IsA = -1;
+		// an id missing from the table keeps its own value and matches nobody
+		int id1IsA = -2;
+		int id2IsA = -3;
 		for (int i = 0; i < hiderSeekerNumber.Length; i++)
 		{
 			if (hiderSeekerNumber[i][0] == id)

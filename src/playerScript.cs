@@ -117,6 +117,7 @@ public class playerScript : Photon.MonoBehaviour
     {
         if ( photonView.isMine == true )
         {
+            this.jumpButton.PressControl += this.SetJumpOn;
             Player.Register(this);
         }
     }
@@ -159,7 +160,6 @@ public class playerScript : Photon.MonoBehaviour
             {
                 this.jumpButton = GameObject.Find("RootUI").transform.Find("MainPanel").Find("AnchorBottomRight").Find("JumpButton").transform.GetComponent<vp_UITouchButton>();
             }
-            this.jumpButton.PressControl += this.SetJumpOn;
 
             m_collider.enabled = false;
             gameObject.layer = 30;
@@ -392,8 +392,8 @@ public class playerScript : Photon.MonoBehaviour
 			switch( playerState ) 
 			{
 			case playerStates.standing:
-                this.animator.SetBool("Jump", this.transform.position.y > -46.3f);
 				this.StopAllAnim();
+                this.animator.SetBool("Jump", this.transform.position.y > -46.3f);
 				break;
 			case playerStates.moving:
 				this.StopAllAnim();
@@ -529,7 +529,6 @@ public class playerScript : Photon.MonoBehaviour
     [PunRPC]
     public void dropCoins(Vector3 where, int number)
     { 
-        this.StopAllCoroutines();
         this.StartCoroutine(this.dropCoinsDelayed(0.1f, where, number));
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -52,9 +53,10 @@ public class CombatTests
 	{
 		string data = Host.NewDataDir();
 		string o = Host.Run(string.Format(Level, "click CreateGameViewController(Clone)/Modes/TeamDeathMatch\n") + "remote-player Bob\nsend " + Avatar + " ReceiveFrag 2\n" +
-			"send " + Avatar + " ReceiveFrag 1\nshow RootUI/MainPanel", data);
-		Assert.Contains("Score = SCORE - 10\n", o);
-		Assert.Contains("TeamScore/Red = 10\n", o);
+			"send " + Avatar + " ReceiveFrag 1\nsend " + Avatar + " ReceiveFrag 2\nshow RootUI/MainPanel", data);
+		Assert.Contains("Score = SCORE - 20\n", o);
+		Assert.Contains("TeamScore/Red = 20\n", o);
+		Assert.Equal(2, (int)JObject.Parse(File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")))["ints"]["zalvitia_allfrags"]);
 		Assert.Contains("RPC RefreshScores on view", File.ReadAllText(Path.Combine(data, "Player.log")));
 	}
 
@@ -67,6 +69,11 @@ public class CombatTests
 		if (master) PhotonNetwork.CreateRoom(name, null, null);
 		else { PhotonServer.AddRemoteRoom(name, 0, 2); PhotonNetwork.JoinRoom(name); }
 		Frames(1);
+	}
+
+	static void Serialize(GameObject enemy, PhotonStream stream)
+	{
+		typeof(aiScript).GetMethod("OnPhotonSerializeView", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(enemy.GetComponent<aiScript>(), new object[] { stream, new PhotonMessageInfo() });
 	}
 
 	static void Leave(params GameObject[] objects)
@@ -86,8 +93,11 @@ public class CombatTests
 		holder.GetComponent<aiHelper>().newPlayer(target.transform);
 		Room(false);
 		GameObject enemy = Object.Instantiate(Resources.Load<GameObject>("Enemy"), new Vector3(9, 0, 0), Quaternion.identity);
+		var smoke = new GameObject("Smoke", typeof(ZALVITIADestroyThisTimed));
+		smoke.GetComponent<ZALVITIADestroyThisTimed>().destroytimer = 0f;
 		Frames(2);
 		enemy.GetComponent<aiScript>().DamageThisEnemy(10, 1);
+		Assert.True(smoke == null);
 		Leave();
 		Room(true);
 		Frames(3);
@@ -100,7 +110,20 @@ public class CombatTests
 		Frames(30);
 		Assert.Equal(x, enemy.transform.position.x);
 		Assert.False(enemy.GetComponent<Collider>().enabled);
-		Leave(enemy, holder, target);
+		// A client joining later places the enemy where the master has it.
+		var sent = new PhotonStream(true, null);
+		Serialize(enemy, sent);
+		enemy.GetComponent<objectDropper>().objectToDrop = objectDropper.ObjectToDropType.HealthAndAmmo;
+		Object.Destroy(enemy);
+		Frames(1);
+		Assert.NotEqual(objectDropper.ObjectType.Money, Object.FindObjectOfType<droppedObject>().myType);
+		Leave();
+		Room(false);
+		GameObject copy = Object.Instantiate(Resources.Load<GameObject>("Enemy"));
+		Frames(1);
+		Serialize(copy, new PhotonStream(false, sent.ToArray()));
+		Assert.Equal(x, copy.transform.position.x);
+		Leave(copy, holder, target);
 	}
 
 	[Fact]
@@ -119,7 +142,14 @@ public class CombatTests
 		Frames(60);
 		Assert.Equal(gold + 1, DataHolder.AllGoldCollected);
 		Assert.True(coin == null);
-		Assert.Equal(0.7f, player.GetComponent<vp_PlayerDamageHandler>().m_CurrentHealth, 4);
+		vp_PlayerDamageHandler health = player.GetComponent<vp_PlayerDamageHandler>();
+		Assert.Equal(0.7f, health.m_CurrentHealth, 4);
+		// Dead inside the hitbox, then back at full health in the same place: the hits go on.
+		health.m_CurrentHealth = 0f;
+		Frames(30);
+		health.m_CurrentHealth = 1f;
+		Frames(30);
+		Assert.True(health.m_CurrentHealth < 1f);
 		Leave(syncer, player, zombie);
 	}
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -104,7 +105,8 @@ public class RankingTests : System.IDisposable
 		Assert.InRange(picked, 1, coins.Length);
 		Assert.Equal(gold + picked, DataHolder.Gold);
 
-		PhotonServer.AddRemotePlayer("Bob").SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "frag", 3 } });
+		PhotonPlayer bob = PhotonServer.AddRemotePlayer("Bob");
+		bob.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "frag", 3 } });
 		PhotonServer.AddRemotePlayer("Ann").SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "frag", 1 } });
 		Wait(0.05f);
 		PauseViewController.Instance.PresentViewController();
@@ -113,5 +115,13 @@ public class RankingTests : System.IDisposable
 		Assert.Equal(new[] { "Bob", "Ann", PhotonNetwork.player.NickName }, Enumerable.Range(0, 3).Select(i => names.GetChild(i).GetComponent<UnityEngine.UI.Text>().text));
 		Assert.Equal(new[] { "3", "1", "0" }, Enumerable.Range(0, 3).Select(i => kills.GetChild(i).GetComponent<UnityEngine.UI.Text>().text));
 		PauseViewController.Instance.CloseViewController();
+
+		// Killed by Bob and respawned just after a jump: the jump still ends.
+		playerScript me = playerScript.Instance;
+		me.AiAttacks(100, bob.ID);
+		Wait(2.9f);
+		me.SetJumpOn();
+		Wait(1f);
+		Assert.False((bool)typeof(playerScript).GetField("isJumping", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(me));
 	}
 }
