@@ -73,12 +73,15 @@ public static partial class Scenes
 		Soldier.tag = "soldier";
 		Soldier.AddComponent<ZALVITIAUpdateMenuSkin>();
 		GameObject zombies = Obj("MenuZombies", null);
+		// Built inactive, so the speed is set before Awake, as a scene's saved value is.
+		zombies.SetActive(false);
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject z = Obj("MenuZombie", zombies.transform, typeof(Animator));
 			z.transform.localPosition = new Vector3(-45f + i * 0.4f, -13.5f, 2f + i);
 			z.AddComponent<ZALVITIAMenuZombieHelper>().speed = 0.5f;
 		}
+		zombies.SetActive(true);
 		MenuParts();
 	}
 

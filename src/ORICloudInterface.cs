@@ -20,7 +20,7 @@ public class ORICloudInterface : MonoBehaviour
 
     public static string LoadFromCloud(string key)
     {
-        if(Application.platform != RuntimePlatform.OSXEditor)
+        if(Application.platform == RuntimePlatform.IPhonePlayer)
         {
             return _LoadFromCloud(key);
         }
@@ -30,7 +30,7 @@ public class ORICloudInterface : MonoBehaviour
 
     public static void SaveToCloud(string key, string[] data)
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             _SaveToCloud(key, data, data.Length);
         }
@@ -38,7 +38,7 @@ public class ORICloudInterface : MonoBehaviour
 
     public static void SaveToCloud(string key, string data)
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             _SaveToCloudSingle(key, data);
         }
@@ -46,7 +46,7 @@ public class ORICloudInterface : MonoBehaviour
 
     public static void SynchronizeData()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             _SyncData();
         }
@@ -54,7 +54,7 @@ public class ORICloudInterface : MonoBehaviour
 
     public static bool IsIcloudAvailable()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             return _IsIcloudAvailable() == 1? true : false;
         }

@@ -45,7 +45,9 @@ public class UpdateContent : MonoBehaviour {
 			buttons[0].transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("pipa");
 		}
 
+		// OnEnable has subscribed the buttons already; each keeps one handler.
 		for(int i = 0; i < buttons.Count; i++) {
+			buttons[i].GetComponent<tk2dUIItem>().OnClickUIItem -= ChangeSoldierTexture;
 			buttons[i].GetComponent<tk2dUIItem>().OnClickUIItem += ChangeSoldierTexture;
 		}
 	}
@@ -73,8 +75,6 @@ public class UpdateContent : MonoBehaviour {
 			}
 		}
 		
-		// Start subscribes the same handler again after this, so on the first enable each click
-		// runs ChangeSoldierTexture twice until OnDisable removes one.
 		for(int i = 0; i < buttons.Count; i++) {
 			buttons[i].GetComponent<tk2dUIItem>().OnClickUIItem += ChangeSoldierTexture;
 		}

@@ -86,9 +86,7 @@ public class UpdateRoomList : MonoBehaviour {
 	}
 
 	void ResetButtons(){
-		// Old buttons are kept when the new room list is empty, so the previous list stays on
-		// screen.
-		if (PhotonNetwork.GetRoomList().Length > 0 && buttons.Count > 0){
+		if (buttons.Count > 0){
 			foreach(GameObject button in buttons) {
 				Destroy(button);
 			}

@@ -45,7 +45,9 @@ public class UpdateTileContent : MonoBehaviour {
 		}
 
 
+		// OnEnable has subscribed the buttons already; each keeps one handler.
 		for(int i = 0; i < buttons.Count; i++) {
+			buttons[i].GetComponent<tk2dUIItem>().OnClickUIItem -= ChangeSoldierTexture;
 			buttons[i].GetComponent<tk2dUIItem>().OnClickUIItem += ChangeSoldierTexture;
 		}
 	}
@@ -71,8 +73,6 @@ public class UpdateTileContent : MonoBehaviour {
 			}
 		}
 		
-		// Start adds the handler again on the first run, so clicks fire twice until OnDisable
-		// removes one.
 		for(int i = 0; i < buttons.Count; i++) {
 			buttons[i].GetComponent<tk2dUIItem>().OnClickUIItem += ChangeSoldierTexture;
 		}

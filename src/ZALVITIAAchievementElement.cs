@@ -119,10 +119,11 @@ public class ZALVITIAAchievementElement : MonoBehaviour
 
 	/// <summary>
 	/// LoadImage replaces the 64x64 placeholder with the decoded size; the pivot sits at the
-	/// bottom-left with 100 pixels per unit.
+	/// bottom-left with 100 pixels per unit. No image gives no sprite.
 	/// </summary>
 	protected Sprite DecryptBase64Image(string base64Img)
 	{
+		if (base64Img == null) { return null; }
 		// for the decryption we want to convert the data back into bytes
 		byte[] bytes = Convert.FromBase64String (base64Img);
 		Texture2D texture2D = new Texture2D(64, 64);
@@ -148,7 +149,14 @@ public class ZALVITIAAchievementElement : MonoBehaviour
 		// 32x32.
 		if (img.width >= 64)
 		{
+			// Resize drops the pixels, so the scaled ones are sampled first.
+			Color[] scaled = new Color[32 * 32];
+			for (int i = 0; i < scaled.Length; i++)
+			{
+				scaled[i] = img.GetPixelBilinear((i % 32 + 0.5f) / 32f, (i / 32 + 0.5f) / 32f);
+			}
 			img.Resize(32, 32);
+			img.SetPixels(scaled);
 			img.Apply();
 		}
 		// downsize the original texture to take less server space

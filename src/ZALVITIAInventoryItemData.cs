@@ -79,6 +79,7 @@ public class ZALVITIAInventoryItemData : IORDataContract
     private int price;
     private Texture2D itemIcon;
     private string itemDescription;
+    [JsonProperty]
     private int tier;
     private int parentSlotIndex;
     private bool isEquipped;

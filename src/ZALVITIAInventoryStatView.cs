@@ -8,7 +8,8 @@ public class ZALVITIAInventoryStatView : MonoBehaviour
 		get{ 
 			if(_amountHolderLabel == null)
 			{
-				_amountHolderLabel = transform.GetComponentsInChildren<Text>(false)[1];				
+				Text[] labels = transform.GetComponentsInChildren<Text>(false);
+				_amountHolderLabel = labels.Length > 1 ? labels[1] : null;				
 			}
 			return _amountHolderLabel;
 		}

@@ -4,13 +4,19 @@ public class ZALVITIAMenuZombieHelper : MonoBehaviour
 {
 	public Animator animator;
 	public float speed;
+	private float setSpeed;
+
+	void Awake ()
+	{
+		setSpeed = speed;
+	}
 	
 	void OnEnable () 
 	{
 		animator = transform.GetComponent<Animator>();
 		animator.SetBool("Walk", true);
 
-		speed = speed + Random.Range(-0.01f, 0.011f);
+		speed = setSpeed + Random.Range(-0.01f, 0.011f);
 	}
 
 	void Update () 

@@ -102,4 +102,16 @@ public class AchievementRuleTests
 		Assert.True(data.isLocked);
 		Assert.True(AchievementTests.SavedLocked(Application.persistentDataPath, "DailyHunt"));
 	}
+
+	[Fact]
+	public void AnUnlockedAchievementWithoutAnImageShowsItsTextAndNoIcon()
+	{
+		EngineHost.SetPaths(AppContext.BaseDirectory, Host.NewDataDir());
+		GameObject view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ZALVITIAAchievementViewController"));
+		ZALVITIAAchievementElement element = view.GetComponentInChildren<ZALVITIAAchievementElement>(true);
+		element.InitWithData(new AchievementDataModel { referenceName = "No Icon", isLocked = false, earnedDescription = "Done." });
+		Assert.Equal("Done.", element.transform.Find("Description").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Null(element.transform.Find("IconBackground/Mask/achievementIcon").GetComponent<UnityEngine.UI.Image>().sprite);
+		UnityEngine.Object.Destroy(view);
+	}
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+[Collection("Engine in-process")]
 public class AlertTests
 {
 	[Fact]
@@ -29,5 +30,14 @@ public class AlertTests
 		Assert.Equal("OK", one[0].GetComponentInChildren<Text>().text);
 		UIHost.Click(one[0].gameObject);
 		Assert.False(alert.gameObject.activeSelf);
+		Assert.Equal(1, pressed);
+
+		// Shown over an open alert, the new one still reports when its opening has finished.
+		bool finished = false;
+		alert.PresentAlertView("First");
+		alert.PresentAlertView(() => finished = true, true, false, null, "Second", 1, null, "OK");
+		EngineInProcess.Wait(0.5f);
+		Assert.True(finished);
+		Assert.Equal("Second", alert.textBody.text);
 	}
 }

@@ -87,7 +87,7 @@ namespace ORUI
             {
                 print("RECURSION");
                 CloseViewController(false);
-                PresentAlertView(forceCanvasCache, hideCloseBtn, callback, message, buttonCount, windowTitle, buttonTitle);
+                PresentAlertView(finishedCallback, forceCanvasCache, hideCloseBtn, callback, message, buttonCount, windowTitle, buttonTitle);
                 return;
             }
 
@@ -112,7 +112,8 @@ namespace ORUI
                     windowTitleLabel.text = windowTitle;
                 }
 
-                //reset button if dirty
+                //reset button if dirty, dropping the listeners of the previous alert
+                masterButtonPrefab.onClick.RemoveAllListeners();
                 if (!masterButtonPrefab.gameObject.activeSelf)
                 {
                     masterButtonPrefab.gameObject.SetActive(true);

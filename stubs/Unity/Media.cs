@@ -36,6 +36,27 @@ namespace UnityEngine
 			return ms.ToArray();
 		}
 		public void Apply() { }
+
+		// (u, v) and SetPixels start at the bottom-left, as in Unity; the rows here are stored top first.
+		public Color GetPixelBilinear(float u, float v)
+		{
+			float x = u * width - 0.5f, y = v * height - 0.5f;
+			int x0 = (int)Math.Floor(x), y0 = (int)Math.Floor(y);
+			float fx = x - x0, fy = y - y0;
+			var c = new float[4];
+			for (int k = 0; k < 4; k++)
+				c[k] = ((Px(x0, y0, k) * (1 - fx) + Px(x0 + 1, y0, k) * fx) * (1 - fy) + (Px(x0, y0 + 1, k) * (1 - fx) + Px(x0 + 1, y0 + 1, k) * fx) * fy) / 255f;
+			return new Color(c[0], c[1], c[2], c[3]);
+		}
+		float Px(int x, int y, int k) => pixels[((height - 1 - Math.Clamp(y, 0, height - 1)) * width + Math.Clamp(x, 0, width - 1)) * 4 + k];
+		public void SetPixels(Color[] colors)
+		{
+			for (int i = 0; i < colors.Length; i++)
+			{
+				float[] c = { colors[i].r, colors[i].g, colors[i].b, colors[i].a };
+				for (int k = 0; k < 4; k++) pixels[((height - 1 - i / width) * width + i % width) * 4 + k] = (byte)Math.Round(Math.Clamp(c[k], 0f, 1f) * 255f);
+			}
+		}
 	}
 
 	public class Sprite : Object
