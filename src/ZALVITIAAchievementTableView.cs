@@ -57,7 +57,7 @@ public class ZALVITIAAchievementTableView : MonoBehaviour
 			} 
 			else 
 			{
-				go = (GameObject)GameObject.Instantiate (elementPrefab.gameObject);
+				go = GameObject.Instantiate (elementPrefab.gameObject);
 			}
 
 			var ez = go.GetComponent<ZALVITIAAchievementElement> ();

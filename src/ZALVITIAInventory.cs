@@ -67,7 +67,7 @@ public class ZALVITIAInventory : MonoBehaviour
             {
                 results.Add(temp_keys[i], new List<GameObject>());
             }
-            results[temp_keys[i]].Add(temp_gameobjects[i].gameObject);
+            results[temp_keys[i]].Add(temp_gameobjects[i]);
         }
         Debug.Log("temp length: " + temp_gameobjects.Count);
         return results;

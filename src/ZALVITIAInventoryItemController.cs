@@ -177,7 +177,7 @@ public class ZALVITIAInventoryItemController : MonoBehaviour , IEquippable
         }
         if (validContact == false)
         {
-            ((IEquippable)this).ResetPosition();
+            ResetPosition();
             Debug.Log("Deactivated Inventory item - no valid contact found, resetting" +
                       " item position and parenslot");
             // -1 marks the item as not in any slot.
@@ -201,7 +201,7 @@ public class ZALVITIAInventoryItemController : MonoBehaviour , IEquippable
                 else
                 {
                     slot = null;
-                    ((IEquippable)this).ResetPosition();
+                    ResetPosition();
                     itemData.ParentSlotIndex = -1;
                     itemData.Serialize();
                     Debug.Log("Deactivated Inventory item valid slot not found resetting item position");

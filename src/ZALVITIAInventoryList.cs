@@ -118,7 +118,7 @@ public class ZALVITIAInventoryList : MonoBehaviour
     void CreateNewItem(ORUI.IORDataContract d)
     {
         GameObject weaponModel = Resources.Load("MenuInventoryItems/MenuInvetoryItemPrefab") as GameObject;
-        var itemObj = Instantiate(weaponModel)as GameObject;
+        var itemObj = Instantiate(weaponModel);
         OREquippableMenuItemController item = itemObj.transform.GetComponent<OREquippableMenuItemController>();
         item.itemData = d;
         item.ControllerType = d.ItemType;

@@ -39,7 +39,7 @@ public class ZombieDamageHandler : vp_DamageHandler
         // apply
         if (bloodEffect != null)
         {
-            GameObject effect = (GameObject)Instantiate(bloodEffect, transform.position, Quaternion.identity);
+            GameObject effect = Instantiate(bloodEffect, transform.position, Quaternion.identity);
             Destroy(effect, 1.5f);
             
         }
@@ -69,7 +69,7 @@ public class ZombieDamageHandler : vp_DamageHandler
         // apply
         if (bloodEffect != null)
         {
-            GameObject effect = (GameObject)Instantiate(bloodEffect, transform.position, Quaternion.identity);
+            GameObject effect = Instantiate(bloodEffect, transform.position, Quaternion.identity);
             Destroy(effect, 1.5f);
 
         }
@@ -86,7 +86,7 @@ public class ZombieDamageHandler : vp_DamageHandler
         {
             // Each effect is removed after 1.5 s, so rapid hits never keep more than about 1.5 s
             // worth of effects alive.
-            GameObject effect = (GameObject)Instantiate(bloodEffect, transform.position + Vector3.up, Quaternion.identity);
+            GameObject effect = Instantiate(bloodEffect, transform.position + Vector3.up, Quaternion.identity);
             Destroy(effect, 1.5f);
         }
     }

@@ -20,7 +20,7 @@ public class objectDropper : Photon.MonoBehaviour {
 		}
 		if (PhotonNetwork.isMasterClient)
 		{
-			PhotonNetwork.InstantiateSceneObject(go.name, transform.position,Quaternion.identity, 0, null).gameObject.GetComponent<droppedObject>().setType(droptype);
+			PhotonNetwork.InstantiateSceneObject(go.name, transform.position,Quaternion.identity, 0, null).GetComponent<droppedObject>().setType(droptype);
 		}
 	}
 

@@ -92,7 +92,7 @@ public class playerScript : Photon.MonoBehaviour
     {
         if (!playerController) {
 			
-            playerController = GameObject.FindWithTag ("Player").gameObject;
+            playerController = GameObject.FindWithTag ("Player");
         }
     }
     float startY;
@@ -137,7 +137,7 @@ public class playerScript : Photon.MonoBehaviour
             dsc = GetComponent<dropperSCore>();
         }
 
-        movementController = GameObject.Find("RootUI").transform.Find("MainPanel").Find("AnchorBottomLeft").transform.GetComponentInChildren<vp_UITouchController>();
+        movementController = GameObject.Find("RootUI").transform.Find("MainPanel").Find("AnchorBottomLeft").GetComponentInChildren<vp_UITouchController>();
         var gameMode = (GameModes) PhotonNetwork.room.CustomProperties["gmod"];
         
         if ( movementController == null )
@@ -158,12 +158,12 @@ public class playerScript : Photon.MonoBehaviour
         {
             if ( this.jumpButton == null )
             {
-                this.jumpButton = GameObject.Find("RootUI").transform.Find("MainPanel").Find("AnchorBottomRight").Find("JumpButton").transform.GetComponent<vp_UITouchButton>();
+                this.jumpButton = GameObject.Find("RootUI").transform.Find("MainPanel").Find("AnchorBottomRight").Find("JumpButton").GetComponent<vp_UITouchButton>();
             }
 
             m_collider.enabled = false;
             gameObject.layer = 30;
-            myRenderer.sharedMaterial.mainTexture = (Texture) DataHolder.ORSkins[DataHolder.selectedTextureName];
+            myRenderer.sharedMaterial.mainTexture = DataHolder.ORSkins[DataHolder.selectedTextureName];
 
             findUFPSController ();
 
@@ -248,7 +248,7 @@ public class playerScript : Photon.MonoBehaviour
 
             if (!wasFirstSerialize)
             {
-                this.myRenderer.material.mainTexture = (Texture) DataHolder.ORSkins[textureName];
+                this.myRenderer.material.mainTexture = DataHolder.ORSkins[textureName];
             }
 
             if ( !wasFirstSerialize)
@@ -296,7 +296,7 @@ public class playerScript : Photon.MonoBehaviour
                 {
                     weapon.SetActive(false);
                 }
-                weapons[ (int) currentWeapon ].SetActive(true);
+                weapons[ currentWeapon ].SetActive(true);
                 prevWeapon = currentWeapon;
             }
             
