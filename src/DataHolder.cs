@@ -483,8 +483,7 @@ public static class DataHolder
 			tmp_data.ItemName = AddSpacesToSentence(keyComponents [0]) ;
 			if (keyComponents.Length > 1 && !string.IsNullOrEmpty (keyComponents [1])) {
 				int price;
-				bool success = int.TryParse (keyComponents [1],out price);
-				if (success) {
+				if (int.TryParse (keyComponents [1],out price)) {
 					tmp_data.Price = price;
 					// A skin is locked until the skin shop stores a non-zero int under its name before "_".
 					tmp_data.IsLocked = PlayerPrefs.GetInt (keyComponents [0], 0) == 0 ? true : false;
@@ -527,8 +526,7 @@ public static class DataHolder
 	/// </summary>
 	private static void InitORArmors ()
 	{
-		ORUI.ORJsonParser<ORItemData> tmpParser = new ORUI.ORJsonParser<ORItemData> ("MenuInventoryItems/ORArmors");
-		List<ORItemData> tmpData = tmpParser.ParseJsonData (false);
+		List<ORItemData> tmpData = new ORUI.ORJsonParser<ORItemData> ("MenuInventoryItems/ORArmors").ParseJsonData (false);
 		_orArmors = new List<ORItemData> ();
 		_orArmorDatas = new Dictionary<string, ORItemData> ();
 		for (int i = 0; i < tmpData.Count; i++) {
@@ -749,8 +747,7 @@ public static class DataHolder
 	public static Dictionary<string,ZALVITIAInventoryItemData> ORWeapons{
 		get {
 			if (_orWeapons == null) {
-				ORUI.ORJsonParser<ZALVITIAInventoryItemData> tmpParser = new ORUI.ORJsonParser<ZALVITIAInventoryItemData> ("MenuInventoryItems/ORWeapons");
-				List<ZALVITIAInventoryItemData> tmpData = tmpParser.ParseJsonData (false);
+				List<ZALVITIAInventoryItemData> tmpData = new ORUI.ORJsonParser<ZALVITIAInventoryItemData> ("MenuInventoryItems/ORWeapons").ParseJsonData (false);
 				_orWeapons = new Dictionary<string, ZALVITIAInventoryItemData> ();
 				for (int i = 0; i < tmpData.Count; i++) {
 					_orWeapons.Add (tmpData [i].ItemName, tmpData [i]);

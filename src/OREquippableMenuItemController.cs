@@ -218,8 +218,6 @@ public class OREquippableMenuItemController : MonoBehaviour, IEquippable, IORLis
 
     public void SetupAppearance()
     {
-        // lockLabel is never read.
-        string lockLabel = string.Empty;
         lockedSprite.gameObject.SetActive(isLocked);
         dmgLabel.text = itemData.DamageBonus.ToString();
         nameLabel.text = itemData.ItemName;
@@ -335,9 +333,8 @@ public class OREquippableMenuItemController : MonoBehaviour, IEquippable, IORLis
         bool validSelection = false;
         isContollerActive = false;
       	
-		Vector2 pos = Input.mousePosition;
 		PointerEventData ped = new PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-		ped.position = pos;
+		ped.position = Input.mousePosition;
 
 		List<RaycastResult> results = new List<RaycastResult>();
 		UnityEngine.EventSystems.EventSystem.current.RaycastAll(ped, results);

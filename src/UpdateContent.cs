@@ -164,8 +164,7 @@ public class UpdateContent : MonoBehaviour {
 
 
 
-			Texture2D texturee = (Texture2D)soldierSkins[i];
-			skinButtons.Add(newButton.GetComponent<tk2dUIItem>(), texturee);
+			skinButtons.Add(newButton.GetComponent<tk2dUIItem>(), (Texture2D)soldierSkins[i]);
 			// Each button sits ySpacing below the previous one; with the defaults the first lands
 			// at -0.9, the second at -1.9.
 			yStartPos -= ySpacing;
@@ -242,9 +241,9 @@ public class UpdateContent : MonoBehaviour {
 	public void ShowCommitWindow () {
 
 		if(DataHolder.Gold >= pricetopay){
-			var quitWarning = new WarningWindow("Are you sure you want to unlock this skin for "+pricetopay+" Gold?",delegate() { Commit(); },"Buy");
+			new WarningWindow("Are you sure you want to unlock this skin for "+pricetopay+" Gold?",delegate() { Commit(); },"Buy");
 		} else {
-			var noMoneyWarning = new WarningWindow("You don't have enough Gold to buy this skin, play more to earn more or visit the store to buy some!",delegate() { shopButton.SimulateClick(); },"Shop");
+			new WarningWindow("You don't have enough Gold to buy this skin, play more to earn more or visit the store to buy some!",delegate() { shopButton.SimulateClick(); },"Shop");
 		}
 
 	}

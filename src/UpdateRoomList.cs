@@ -42,7 +42,7 @@ public class UpdateRoomList : MonoBehaviour {
 		// The warning appears only when outside the lobby and no rooms exist; inside the lobby an
 		// empty list just builds no buttons.
 		if (!PhotonNetwork.insideLobby && PhotonNetwork.GetRoomList().Length == 0) {
-			var noRoomWarner = new WarningWindow("There are no rooms to join currently try to create one instead or try to refresh a bit later");
+			new WarningWindow("There are no rooms to join currently try to create one instead or try to refresh a bit later");
 			loadingSprite.SetActive(true);
 
 		} else {

@@ -157,8 +157,7 @@ public class UpdateTileContent : MonoBehaviour {
 			
 			
 			
-			Texture2D texturee = (Texture2D)soldierSkins[i];
-			skinButtons.Add(newButton.GetComponent<tk2dUIItem>(), texturee);
+			skinButtons.Add(newButton.GetComponent<tk2dUIItem>(), (Texture2D)soldierSkins[i]);
 			// Buttons step down by ySpacing, so with defaults the first sits at -0.9.
 			yStartPos -= ySpacing;
 			newButton.transform.localPosition = new Vector3(0, yStartPos, 0);
@@ -222,9 +221,9 @@ public class UpdateTileContent : MonoBehaviour {
 	public void ShowCommitWindow () {
 		
 		if(DataHolder.Gold >= pricetopay){
-			var quitWarning = new WarningWindow("Are you sure you want to unlock this skin for "+pricetopay+" Gold?",delegate() { Commit(); },"Buy");
+			new WarningWindow("Are you sure you want to unlock this skin for "+pricetopay+" Gold?",delegate() { Commit(); },"Buy");
 		} else {
-			var noMoneyWarning = new WarningWindow("You don't have enough Gold to buy this skin, play more to earn more or visit the store to buy some!",delegate() { shopButton.SimulateClick(); },"Shop");
+			new WarningWindow("You don't have enough Gold to buy this skin, play more to earn more or visit the store to buy some!",delegate() { shopButton.SimulateClick(); },"Shop");
 		}
 
 	}

@@ -92,11 +92,7 @@ public class ZALVITIAAchievementManager : ORSingletonBase<ZALVITIAAchievementMan
 
 			for (int i = 0; i < fileArray.Length; ++i)
 			{
-				var file = File.ReadAllText(fileArray[i]);
-
-
-
-				AchievementDataModel data = Newtonsoft.Json.JsonConvert.DeserializeObject<AchievementDataModel>(file);
+				AchievementDataModel data = Newtonsoft.Json.JsonConvert.DeserializeObject<AchievementDataModel>(File.ReadAllText(fileArray[i]));
 
 
 				// Keys drop spaces so they match AchievementType names; a duplicate reference name

@@ -53,7 +53,6 @@ public class ZALVITIAAchievementStatusElement : ZALVITIAAchievementElement
 		StopAllCoroutines();
 
 		animator.SetBool ("Start", true);
-		cachedcb = null;
 		cachedcb = callback;
 		Debug.LogWarning ("PlayAnimation 1 " + cachedcb);
 		StartCoroutine (StopAnimationTimed (duration));

@@ -186,14 +186,11 @@ public class ZALVITIAInventory : MonoBehaviour
 
         if (slot.isEmpty == false)
         {
-            ZALVITIAInventorySlot tempEquipedSlot = equipmentSlots.Find(x => x == slot);
-            tempEquipedSlot.Equip(item);
+            equipmentSlots.Find(x => x == slot).Equip(item);
             
         }
-        ZALVITIAInventorySlot tempNewSlot = equipmentSlots.Find(x => x == slot);
-        tempNewSlot.Equip(item);
-        Transform targetParent = slot.transform;
-        item.transform.parent = targetParent;
+        equipmentSlots.Find(x => x == slot).Equip(item);
+        item.transform.parent = slot.transform;
         item.transform.localPosition = Vector3.zero;
         // A weapon name is recorded with its slot index only once. Equipping it again in another
         // slot keeps the first record.
@@ -213,14 +210,11 @@ public class ZALVITIAInventory : MonoBehaviour
 
         if (slot.isEmpty == false)
         {
-            ZALVITIAInventorySlot tempEquipedSlot = equipmentSlots.Find(x => x == slot);
-            tempEquipedSlot.Equip(item);
+            equipmentSlots.Find(x => x == slot).Equip(item);
 
         }
-        ZALVITIAInventorySlot tempNewSlot = equipmentSlots.Find(x => x == slot);
-        tempNewSlot.Equip(item);
-        Transform targetParent = slot.transform;
-        item.transform.parent = targetParent;
+        equipmentSlots.Find(x => x == slot).Equip(item);
+        item.transform.parent = slot.transform;
         item.transform.localPosition = Vector3.zero;
         // itemData must be an ZALVITIAInventoryItemData here, or the cast throws.
         ZALVITIAInventoryItemData _item = (ZALVITIAInventoryItemData)item.itemData;
@@ -357,7 +351,6 @@ public class ZALVITIAInventory : MonoBehaviour
     bool CheckEmptySlots()
     {
         int emptySlotCount = 0;
-        int hiddenSlotCount = 0;
         foreach (ZALVITIAInventorySlot _slot in this.equipmentSlots)
         {
             if (!_slot.isEmpty)

@@ -67,8 +67,7 @@ public class ZALVITIAOnScreenMessenger : MonoBehaviour
 	{
 		if(messageQueue.Count > 0 && messageTimer < Time.time)
 		{
-			ZALVITIAOnScreenMessage mes = messageQueue.Dequeue();
-			mes.ShowMessage();
+			messageQueue.Dequeue().ShowMessage();
 			// Shows at most one queued message per half second. messageTimer starts at zero, so
 			// the first queued message shows on the next frame.
 			messageTimer = Time.time + messagingFrequency;

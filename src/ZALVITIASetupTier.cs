@@ -18,10 +18,7 @@ public class ZALVITIASetupTier : MonoBehaviour
 
 		Debug.LogWarning("=========>Weapon name: " + weaponName);
 
-		WeaponUnlockHelper helper;
-		helper = new WeaponUnlockHelper();
-
-		helper = DataHolder.IsWeaponUnlocked(weaponName);
+		WeaponUnlockHelper helper = DataHolder.IsWeaponUnlocked(weaponName);
 
 		if(!helper.isEquipped)
 		{

@@ -224,8 +224,7 @@ public class playerScript : Photon.MonoBehaviour
             stream.SendNext(transform.rotation);
             stream.SendNext( DataHolder.selectedTextureName );
             stream.SendNext(playerState);
-            int currentWeaponIndex = ORGetCurrentWeapon.GetCurrentWeaponIndex();
-            stream.SendNext( currentWeaponIndex );
+            stream.SendNext( ORGetCurrentWeapon.GetCurrentWeaponIndex() );
             if (DataHolder.CurrentArmor != null)
             {
                 stream.SendNext(DataHolder.CurrentArmor.spriteRelativePath);
@@ -278,8 +277,7 @@ public class playerScript : Photon.MonoBehaviour
                 string currentArmorPath = (string) stream.ReceiveNext();
                 if (!string.IsNullOrEmpty(currentArmorPath))
                 {
-                    var tex = Resources.Load(currentArmorPath) as Texture2D;
-                    myRenderer.sharedMaterial.SetTexture("_MainTex2", tex);
+                    myRenderer.sharedMaterial.SetTexture("_MainTex2", Resources.Load(currentArmorPath) as Texture2D);
                 }
                 else
                 {
@@ -492,8 +490,7 @@ public class playerScript : Photon.MonoBehaviour
     [PunRPC]
     public void ReceiveFrag(int fromPlayerId) 
     {
-        PhotonPlayer fromPlayer = PhotonPlayer.Find(fromPlayerId);
-        Debug.LogWarning("+++++Received frag for killing player named : " + fromPlayer.name);
+        Debug.LogWarning("+++++Received frag for killing player named : " + PhotonPlayer.Find(fromPlayerId).name);
         if ( fromPlayerId.Equals( PhotonNetwork.player.ID ))
         {
             return;
