@@ -17,24 +17,22 @@ public class AchievementDataModel
 	public void SerializeData()
 	{		
 		string reference = referenceName;
-		string directoryName = "ZALVITIAAchievements";
 
 		//cut out any spaces in the reference name
 		reference = reference.Replace(" ", string.Empty);
 
-		Newtonsoft.Json.JsonSerializerSettings setting = new Newtonsoft.Json.JsonSerializerSettings();
-		string jsonString = Newtonsoft.Json.JsonConvert.SerializeObject(this,Newtonsoft.Json.Formatting.Indented,setting);
+		string jsonString = Newtonsoft.Json.JsonConvert.SerializeObject(this,Newtonsoft.Json.Formatting.Indented,new Newtonsoft.Json.JsonSerializerSettings());
 
 
 
-		if (!Directory.Exists(Application.persistentDataPath + "/"+directoryName)) 
+		if (!Directory.Exists(Application.persistentDataPath + "/"+ZALVITIAAchievementManager.directoryName)) 
 		{
-			Directory.CreateDirectory (Application.persistentDataPath + "/"+directoryName);
+			Directory.CreateDirectory (Application.persistentDataPath + "/"+ZALVITIAAchievementManager.directoryName);
 		}
 
 		// The file name is the reference name with spaces removed, which is also the dictionary
 		// key the manager builds when loading, so renaming an achievement orphans its old file.
-		string path = Application.persistentDataPath + "/"+directoryName+"/" + reference + ".json";
+		string path = Application.persistentDataPath + "/"+ZALVITIAAchievementManager.directoryName+"/" + reference + ".json";
 
 		Debug.Log ("Achievement is saved to path : " +path);
 		File.WriteAllText(path,jsonString,System.Text.Encoding.Default);
