@@ -389,25 +389,25 @@ public class OREquippableMenuItemController : MonoBehaviour, IEquippable, IORLis
     /// This Function is used to move an object smoothly to a transform At a speed defined by parts of the Distance remaining..........
     /// </summary>
     /// <param name="destination">the destination of the object</param>
-    /// <param name="duration">the speed defined by percentage</param>
+    /// <param name="speed">the speed defined by percentage</param>
     /// <param name="uselocalPosition">Use Local position (for objects with parenting)</param>
     /// <returns></returns>
-    private IEnumerator SmoothMoveToPosition(Vector3 destination, float duration, bool uselocalPosition)
+    private IEnumerator SmoothMoveToPosition(Vector3 destination, float speed, bool uselocalPosition)
     {
 
-        // Each frame closes the fraction deltaTime * duration of the remaining gap; for example,
-        // duration 10 at 60 fps moves about 0.17 of it. The loop stops within 0.01 units.
+        // Each frame closes the fraction deltaTime * speed of the remaining gap; for example,
+        // speed 10 at 60 fps moves about 0.17 of it. The loop stops within 0.01 units.
         while (Vector3.Distance(this.transform.position, destination) > 0.01f)
         {
             // waits a frame
             yield return null;
             if (uselocalPosition)
             {
-                this.transform.localPosition = Vector3.Lerp(this.transform.localPosition, destination, Time.deltaTime * duration);
+                this.transform.localPosition = Vector3.Lerp(this.transform.localPosition, destination, Time.deltaTime * speed);
             }
             else
             {
-                this.transform.position = Vector3.Lerp(this.transform.position, destination, Time.deltaTime * duration);
+                this.transform.position = Vector3.Lerp(this.transform.position, destination, Time.deltaTime * speed);
             }
         }
     }

@@ -10,8 +10,8 @@ public class ORSniperMode : MonoBehaviour
 	public GameObject timeLeft;
 	public GameObject[] ufpsUIElements; // elements we want to deactivate when we activate sniper mode, and activate when we deactivate it. i.e Fire button, Health, ammo etc
 	public Canvas sniperCanvas;
-	private Tweener t;
-	private Tweener t2;
+	private Tweener recoilKickTween;
+	private Tweener recoilReturnTween;
 	public Camera chatCamera;
 
 	public Camera uiCamera;
@@ -64,37 +64,37 @@ public class ORSniperMode : MonoBehaviour
 
 	public void FakeCameraRecoil()
 	{
-		if(t != null && t.IsPlaying())
+		if(recoilKickTween != null && recoilKickTween.IsPlaying())
 		{
 			Debug.Log(">>>>>>>>>>>>>");
-			t.Kill();
-			t.OnKill(() =>
+			recoilKickTween.Kill();
+			recoilKickTween.OnKill(() =>
 			{
-				t = null;
+				recoilKickTween = null;
 			});
 		}
-		if (t2 != null && t2.IsPlaying())
+		if (recoilReturnTween != null && recoilReturnTween.IsPlaying())
 		{
 			Debug.Log(">>>>>>>>>>>>>");
-			t2.Kill();
-			t2.OnKill(() =>
+			recoilReturnTween.Kill();
+			recoilReturnTween.OnKill(() =>
 			{
-				t2 = null;
+				recoilReturnTween = null;
 			});
 		}
 
-		if (t == null || !t.IsPlaying())
+		if (recoilKickTween == null || !recoilKickTween.IsPlaying())
 		{
 			{
 
-				t = fpsCamera.transform.DOLocalRotate(new Vector3(fpsCamera.transform.localRotation.eulerAngles.x - 5f, fpsCamera.transform.localRotation.eulerAngles.y, fpsCamera.transform.localRotation.eulerAngles.z), 0.2f).SetEase(Ease.OutExpo).OnComplete(() =>
+				recoilKickTween = fpsCamera.transform.DOLocalRotate(new Vector3(fpsCamera.transform.localRotation.eulerAngles.x - 5f, fpsCamera.transform.localRotation.eulerAngles.y, fpsCamera.transform.localRotation.eulerAngles.z), 0.2f).SetEase(Ease.OutExpo).OnComplete(() =>
 				{
-					if (!t.IsComplete()) return;
+					if (!recoilKickTween.IsComplete()) return;
 
 					fpsCamera.Pitch = fpsCamera.transform.localRotation.eulerAngles.x;
-					t2 = fpsCamera.transform.DOLocalRotate(new Vector3(fpsCamera.transform.localRotation.eulerAngles.x + 4f, fpsCamera.transform.localRotation.eulerAngles.y, fpsCamera.transform.localRotation.eulerAngles.z), 0.4f).SetEase(Ease.InExpo).OnComplete(() =>
+					recoilReturnTween = fpsCamera.transform.DOLocalRotate(new Vector3(fpsCamera.transform.localRotation.eulerAngles.x + 4f, fpsCamera.transform.localRotation.eulerAngles.y, fpsCamera.transform.localRotation.eulerAngles.z), 0.4f).SetEase(Ease.InExpo).OnComplete(() =>
 					{
-						if (t2.IsComplete())
+						if (recoilReturnTween.IsComplete())
 						{
 							fpsCamera.Pitch = fpsCamera.transform.localRotation.eulerAngles.x;
 						}

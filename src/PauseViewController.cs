@@ -73,13 +73,13 @@ public class PauseViewController : ORUIViewController<PauseViewController> {
 		var rankList = new ScoreElement[PhotonNetwork.playerList.Length];
 		for ( int i = 0; i < PhotonNetwork.playerList.Length; i++ ) {
 			PhotonPlayer player = PhotonNetwork.playerList[i];
-			Text score = Instantiate( labelPrefab );
+			Text nameLabel = Instantiate( labelPrefab );
 			Text kills = Instantiate( labelPrefab );
 			Text gold = Instantiate( labelPrefab );
 
 			Debug.Log( "@PauseViewController listing player : " + player.NickName + " team : " + player.GetTeam() );
 
-			score.text = player.NickName;
+			nameLabel.text = player.NickName;
 			kills.text = player.CustomProperties["frag"].ToString();
 			gold.text = player.CustomProperties["gold"].ToString();
 
@@ -110,12 +110,12 @@ public class PauseViewController : ORUIViewController<PauseViewController> {
 					break;
 			}
 
-			score.transform.SetParent( parent.Find( "Names" ), false );
+			nameLabel.transform.SetParent( parent.Find( "Names" ), false );
 			kills.transform.SetParent( parent.Find( "Kills" ), false );
 			gold.transform.SetParent( parent.Find( "Gold" ), false );
 
 			rankList[i] = new ScoreElement {
-				labelTransforms = new[] {score.transform, kills.transform, gold.transform},
+				labelTransforms = new[] {nameLabel.transform, kills.transform, gold.transform},
 				killCount = int.Parse( kills.text )
 			};
 		}

@@ -19,8 +19,8 @@ public class UpdateAchievementPoints : MonoBehaviour
 		DataHolder.EAchievementPointsEarned += OnAchievementPointsEarned;
 	}
 
-	private void OnAchievementPointsEarned(int obj)
+	private void OnAchievementPointsEarned(int points)
 	{
-		label.text = obj + "/" + DataHolder.AchievementPointsTotal;
+		label.text = points + "/" + DataHolder.AchievementPointsTotal;
 	}
 }

@@ -182,19 +182,19 @@ public class UpdateContent : MonoBehaviour {
 	/// </summary>
 	void ChangeSoldierTexture(tk2dUIItem button) {
 
-		string appendedString =  button.GetComponentInChildren<tk2dTextMesh>().text;
+		string skinName =  button.GetComponentInChildren<tk2dTextMesh>().text;
 
-		foreach (GameObject pressedButton in buttons)
+		foreach (GameObject listButton in buttons)
 		{
 			// Only one tick sprite may show at a time, so every "pipa" is cleared before the new
 			// one is set.
-			if (pressedButton.transform.Find("selected").GetComponent<tk2dSprite>().CurrentSprite.name=="pipa")
+			if (listButton.transform.Find("selected").GetComponent<tk2dSprite>().CurrentSprite.name=="pipa")
 			{
-				pressedButton.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("empty");	
+				listButton.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("empty");	
 			}
 		}
 
-		if(PlayerPrefs.GetInt(appendedString)==1){
+		if(PlayerPrefs.GetInt(skinName)==1){
 			button.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("pipa");
 			GameObject.FindGameObjectWithTag("soldier").GetComponentInChildren<Renderer>().sharedMaterial.mainTexture = skinButtons[button];
 			// Stores the full texture name including any price suffix; CheckSelection strips it
@@ -207,11 +207,11 @@ public class UpdateContent : MonoBehaviour {
 		} else {
 			// Only priced skins can be locked, so the lookup assumes the name is in skinPrices; a
 			// free skin reaching here would throw.
-			Debug.Log("Pricetopay: "+skinPrices[appendedString]);
-			pricetopay = skinPrices[appendedString];
+			Debug.Log("Pricetopay: "+skinPrices[skinName]);
+			pricetopay = skinPrices[skinName];
 			// Previews the locked skin on the soldier before it is bought.
 			ShowTexture(button);
-			characterToUnlock = appendedString;
+			characterToUnlock = skinName;
 			buttonToPress = button;
 			priceTag.SetActive(true);
 			uploadButton.SetActive(false);
@@ -289,13 +289,13 @@ public class UpdateContent : MonoBehaviour {
 			refinedName = DataHolder.selectedTextureName;
 		}
 
-		foreach (GameObject pressedButton in buttons)
+		foreach (GameObject listButton in buttons)
 		{
 			// This loop sets ticks but does not clear others, so a stale tick can remain alongside
 			// the match.
-			if (refinedName == pressedButton.transform.Find("Text").GetComponentInChildren<tk2dTextMesh>().text)
+			if (refinedName == listButton.transform.Find("Text").GetComponentInChildren<tk2dTextMesh>().text)
 			{
-				pressedButton.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("pipa");	
+				listButton.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("pipa");	
 			}
 		}
 

@@ -10,7 +10,7 @@ public class UpdateTileContent : MonoBehaviour {
 
 	public GameObject[] modelsToUpdate;
 	public tk2dCamera tk2dcam;
-	private List<Object> soldierSkins = new List<Object>();
+	private List<Object> tileSkins = new List<Object>();
 
 	private List<GameObject> buttons = new List<GameObject>();
 	private Dictionary<tk2dUIItem, Texture2D> skinButtons = new Dictionary<tk2dUIItem, Texture2D>();
@@ -24,7 +24,7 @@ public class UpdateTileContent : MonoBehaviour {
 	private int pricetopay;
 	public GameObject commitWindow;
 	public tk2dButton doneButton;
-	private string characterToUnlock;
+	private string skinToUnlock;
 	private tk2dUIItem buttonToPress;
 
 	public GameObject priceTag;
@@ -34,7 +34,7 @@ public class UpdateTileContent : MonoBehaviour {
 
 		if(DataHolder.selectedTileTextureName!=string.Empty){
 
-			if (soldierSkins.Count > 0) {
+			if (tileSkins.Count > 0) {
 				DataHolder.selectedTileTextureName = DataHolder.selectedTileTextureName;
 			}
 			CheckSelection();
@@ -65,7 +65,7 @@ public class UpdateTileContent : MonoBehaviour {
 		priceTagBtn.OnClick += OnBuyButtonClicked;
 		
 		// Buttons are built only once; later enables reuse them.
-		if (soldierSkins.Count == 0 && buttons.Count == 0 && skinButtons.Count == 0 && skinPrices.Count == 0) {
+		if (tileSkins.Count == 0 && buttons.Count == 0 && skinButtons.Count == 0 && skinPrices.Count == 0) {
 			ParseSoldierTextures();
 			if(DataHolder.selectedTileTextureName!=string.Empty){
 				Debug.Log("Inside else if "+DataHolder.selectedTileTextureName);
@@ -79,7 +79,7 @@ public class UpdateTileContent : MonoBehaviour {
 
 		if(DataHolder.selectedTileTextureName!=string.Empty){
 
-			if (soldierSkins.Count > 0) {
+			if (tileSkins.Count > 0) {
 				DataHolder.selectedTileTextureName = DataHolder.selectedTileTextureName;
 			}
 			CheckSelection();
@@ -116,13 +116,13 @@ public class UpdateTileContent : MonoBehaviour {
 	}
 
 	public void ParseSoldierTextures() {
-		soldierSkins.AddRange(Resources.LoadAll("Blocks", typeof(Texture2D)));
+		tileSkins.AddRange(Resources.LoadAll("Blocks", typeof(Texture2D)));
 
-		foreach(Texture2D skin in soldierSkins) {
+		foreach(Texture2D skin in tileSkins) {
 			Debug.Log(skin.name);
 		}
 		
-		for(int i = 0; i < soldierSkins.Count; i++) {
+		for(int i = 0; i < tileSkins.Count; i++) {
 			string skinName = string.Empty;
 			int skinPrice = 0;
 			GameObject newButton = Instantiate(Resources.Load("SkinButtonPrefab")) as GameObject;
@@ -130,16 +130,16 @@ public class UpdateTileContent : MonoBehaviour {
 			
 			// "name_price" is a priced tile, e.g. "Stone_200" costs 200; no underscore means free
 			// and unlocked at once.
-			if(soldierSkins[i].name.Contains("_")) {
-				string[] splitPrice = soldierSkins[i].name.Split(new string[] {"_"}, System.StringSplitOptions.None);
+			if(tileSkins[i].name.Contains("_")) {
+				string[] splitPrice = tileSkins[i].name.Split(new string[] {"_"}, System.StringSplitOptions.None);
 				skinName = splitPrice[0];
 				// int.Parse throws on a non-numeric price, and duplicate display names make
 				// skinPrices.Add throw.
 				skinPrice = int.Parse(splitPrice[1]);
 				
 				skinPrices.Add(skinName, skinPrice);
-			} else if(!soldierSkins[i].name.Contains("_")) {
-				skinName = soldierSkins[i].name;
+			} else if(!tileSkins[i].name.Contains("_")) {
+				skinName = tileSkins[i].name;
 				PlayerPrefs.SetInt(skinName,1);
 				PlayerPrefs.Save();
 				
@@ -157,7 +157,7 @@ public class UpdateTileContent : MonoBehaviour {
 			
 			
 			
-			skinButtons.Add(newButton.GetComponent<tk2dUIItem>(), (Texture2D)soldierSkins[i]);
+			skinButtons.Add(newButton.GetComponent<tk2dUIItem>(), (Texture2D)tileSkins[i]);
 			// Buttons step down by ySpacing, so with defaults the first sits at -0.9.
 			yStartPos -= ySpacing;
 			newButton.transform.localPosition = new Vector3(0, yStartPos, 0);
@@ -171,18 +171,18 @@ public class UpdateTileContent : MonoBehaviour {
 	
 	void ChangeSoldierTexture(tk2dUIItem button) {
 		
-		string appendedString =  button.GetComponentInChildren<tk2dTextMesh>().text;
+		string skinName =  button.GetComponentInChildren<tk2dTextMesh>().text;
 		
-		foreach (GameObject pressedButton in buttons)
+		foreach (GameObject listButton in buttons)
 		{
 			// Clears every tick so only the new selection shows one.
-			if (pressedButton.transform.Find("selected").GetComponent<tk2dSprite>().CurrentSprite.name=="pipa")
+			if (listButton.transform.Find("selected").GetComponent<tk2dSprite>().CurrentSprite.name=="pipa")
 			{
-				pressedButton.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("empty");	
+				listButton.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("empty");	
 			}
 		}
 		
-		if(PlayerPrefs.GetInt(appendedString)==1){
+		if(PlayerPrefs.GetInt(skinName)==1){
 			button.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("pipa");
 			// The preview is applied to the object tagged "soldier".
 			GameObject.FindGameObjectWithTag("soldier").GetComponentInChildren<Renderer>().sharedMaterial.mainTexture = skinButtons[button];
@@ -192,10 +192,10 @@ public class UpdateTileContent : MonoBehaviour {
 			priceTag.SetActive(false);
 		} else {
 			// Reaching here assumes the name is priced; a free name not in skinPrices would throw.
-			Debug.Log("Pricetopay: "+skinPrices[appendedString]);
-			pricetopay = skinPrices[appendedString];
+			Debug.Log("Pricetopay: "+skinPrices[skinName]);
+			pricetopay = skinPrices[skinName];
 			ShowTexture(button);
-			characterToUnlock = appendedString;
+			skinToUnlock = skinName;
 			buttonToPress = button;
 			priceTag.SetActive(true);
 			priceTag.GetComponentInChildren<tk2dTextMesh>().text = pricetopay+" GOLD";
@@ -235,7 +235,7 @@ public class UpdateTileContent : MonoBehaviour {
 		commitWindow.transform.Find("CommitPrice").GetComponent<tk2dTextMesh>().text = "Are you sure you want to\nunlock this item for\t";
 		commitWindow.transform.Find("CommitPrice").GetComponent<tk2dTextMesh>().Commit();
 		pricetopay = 0;
-		characterToUnlock = string.Empty;
+		skinToUnlock = string.Empty;
 		CheckSelection();
 
 	}
@@ -244,8 +244,8 @@ public class UpdateTileContent : MonoBehaviour {
 		
 		// Unlock is saved before re-clicking the stored button so the click selects the tile.
 		DataHolder.PayGold(pricetopay);
-		DataHolder.selectedTileTextureName = characterToUnlock;
-		PlayerPrefs.SetInt(characterToUnlock, 1);
+		DataHolder.selectedTileTextureName = skinToUnlock;
+		PlayerPrefs.SetInt(skinToUnlock, 1);
 		PlayerPrefs.Save();
 		buttonToPress.SimulateClick();
 		buttonToPress = null;
@@ -266,11 +266,11 @@ public class UpdateTileContent : MonoBehaviour {
 			refinedName = DataHolder.selectedTileTextureName;
 		}
 		
-		foreach (GameObject pressedButton in buttons)
+		foreach (GameObject listButton in buttons)
 		{
-			if (refinedName == pressedButton.transform.Find("Text").GetComponentInChildren<tk2dTextMesh>().text)
+			if (refinedName == listButton.transform.Find("Text").GetComponentInChildren<tk2dTextMesh>().text)
 			{
-				pressedButton.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("pipa");	
+				listButton.transform.Find("selected").GetComponent<tk2dSprite>().SetSprite("pipa");	
 			}
 		}
 		

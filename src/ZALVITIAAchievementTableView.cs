@@ -60,11 +60,11 @@ public class ZALVITIAAchievementTableView : MonoBehaviour
 				go = GameObject.Instantiate (elementPrefab.gameObject);
 			}
 
-			var ez = go.GetComponent<ZALVITIAAchievementElement> ();
+			var element = go.GetComponent<ZALVITIAAchievementElement> ();
 
-			ez.InitWithData (ZALVITIAAchievementManager.Achievements [i]);
+			element.InitWithData (ZALVITIAAchievementManager.Achievements [i]);
 			// Calling InitList again clones new rows without removing the old ones.
-			elementDict.Add (ZALVITIAAchievementManager.Achievements [i].referenceName, ez);
+			elementDict.Add (ZALVITIAAchievementManager.Achievements [i].referenceName, element);
 			go.transform.SetParent (contentContainer, false);
 		}
 	}

@@ -395,12 +395,12 @@ public class ZALVITIAInventory : MonoBehaviour
         DataHolder.SetPlayerStat(_buffer);
     }
 
-    public void ActivateItem(tk2dUIItem hit)
+    public void ActivateItem(tk2dUIItem uiItem)
     {
         // An item already being dragged stays the active one.
         if (activeItem == null)
         {
-            activeItem = hit.GetComponent<Collider>().transform.GetComponent<ZALVITIAInventoryItemController>();
+            activeItem = uiItem.GetComponent<Collider>().transform.GetComponent<ZALVITIAInventoryItemController>();
         }
 
         if (!activeItem.isActive)

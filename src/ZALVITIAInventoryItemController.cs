@@ -224,10 +224,10 @@ public class ZALVITIAInventoryItemController : MonoBehaviour , IEquippable
     /// </summary>
     /// <returns>The move to position.</returns>
     /// <param name="destination">Destination.</param>
-    /// <param name="duration">Duration.</param>
-    IEnumerator SmoothMoveToPosition(Vector3 destination , float duration,bool uselocalPosition)
+    /// <param name="speed">Speed.</param>
+    IEnumerator SmoothMoveToPosition(Vector3 destination , float speed,bool uselocalPosition)
     {
-        // "duration" is a rate. Each frame covers deltaTime*duration of the remaining gap: at 60
+        // Each frame covers deltaTime*speed of the remaining gap: at 60
         // fps and 16, about 0.27. It stops within 0.01. If the product reaches 1, Lerp snaps
         // straight to the target.
         while (Vector3.Distance(uselocalPosition ? transform.localPosition : transform.position, destination) > 0.01f)
@@ -236,11 +236,11 @@ public class ZALVITIAInventoryItemController : MonoBehaviour , IEquippable
             yield return null;
             if (uselocalPosition)
             {
-                transform.localPosition = Vector3.Lerp(transform.localPosition, destination, Time.deltaTime*duration);
+                transform.localPosition = Vector3.Lerp(transform.localPosition, destination, Time.deltaTime*speed);
             }
             else
             {
-                transform.position = Vector3.Lerp(transform.position, destination, Time.deltaTime * duration);
+                transform.position = Vector3.Lerp(transform.position, destination, Time.deltaTime * speed);
             }
         }
     }

@@ -117,8 +117,8 @@ public class ZALVITIAInventoryList : MonoBehaviour
 
     void CreateNewItem(ORUI.IORDataContract d)
     {
-        GameObject weaponModel = Resources.Load("MenuInventoryItems/MenuInvetoryItemPrefab") as GameObject;
-        var itemObj = Instantiate(weaponModel);
+        GameObject itemPrefab = Resources.Load("MenuInventoryItems/MenuInvetoryItemPrefab") as GameObject;
+        var itemObj = Instantiate(itemPrefab);
         OREquippableMenuItemController item = itemObj.transform.GetComponent<OREquippableMenuItemController>();
         item.itemData = d;
         item.ControllerType = d.ItemType;

@@ -11,7 +11,7 @@ public class ZALVITIAOnScreenMessenger : MonoBehaviour
 	const int messageSize = 10;
 	ZALVITIAOnScreenMessage[] m_texts = new ZALVITIAOnScreenMessage[messageSize];
 	Queue<ZALVITIAOnScreenMessage> messageQueue = new Queue<ZALVITIAOnScreenMessage>();
-	float messagingFrequency = 0.5f;
+	float messagingInterval = 0.5f;
 	int testI = 0;
 	int currentMessageIndex;
 	bool isMessaging = false;
@@ -70,7 +70,7 @@ public class ZALVITIAOnScreenMessenger : MonoBehaviour
 			messageQueue.Dequeue().ShowMessage();
 			// Shows at most one queued message per half second. messageTimer starts at zero, so
 			// the first queued message shows on the next frame.
-			messageTimer = Time.time + messagingFrequency;
+			messageTimer = Time.time + messagingInterval;
 		}
 		if(Input.GetKeyDown(KeyCode.G))
 		{

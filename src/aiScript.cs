@@ -88,8 +88,8 @@ public class aiScript : Photon.MonoBehaviour {
 		dead
 	}
 
-	private void Hit( float t ) {
-		aiValues.health -= t;
+	private void Hit( float damage ) {
+		aiValues.health -= damage;
 	}
 
 
@@ -237,16 +237,16 @@ public class aiScript : Photon.MonoBehaviour {
 		red = 20;
 	}
 	[PunRPC]
-	public void DamageThisEnemy( float t, int playerID ) {
+	public void DamageThisEnemy( float damage, int playerID ) {
 		lastPlayerID = playerID;
 		startRedFade();
 		bloodPS.enableEmission = true;
 		bloodPS.Emit( 50 );
 		bloodPS.enableEmission = false;
 		if ( PhotonNetwork.isMasterClient ) {
-			aiValues.health -= 10f * t;
+			aiValues.health -= 10f * damage;
 		} else {
-			photonView.RPC( "DamageThisEnemy", PhotonTargets.MasterClient, t, playerID );
+			photonView.RPC( "DamageThisEnemy", PhotonTargets.MasterClient, damage, playerID );
 		}
 	}
 

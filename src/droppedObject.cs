@@ -22,8 +22,8 @@ public class droppedObject : Photon.MonoBehaviour {
 	public void setType( objectDropper.ObjectType _type ) {
 		myType = _type;
 		correctPlayerPos = transform.position;
-		foreach ( GameObject t1 in children ) {
-			t1.SetActive( false );
+		foreach ( GameObject child in children ) {
+			child.SetActive( false );
 		}
 		children[(int) _type].SetActive( true );
 	}
@@ -56,8 +56,8 @@ public class droppedObject : Photon.MonoBehaviour {
 
 			if ( !wasFirstSerialize ) {
 				this.transform.position = correctPlayerPos;
-				foreach ( GameObject t1 in children ) {
-					t1.SetActive( false );
+				foreach ( GameObject child in children ) {
+					child.SetActive( false );
 				}
 				children[(int) myType].SetActive( true );
 				wasFirstSerialize = true;

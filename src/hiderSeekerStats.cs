@@ -12,7 +12,7 @@ public class hiderSeekerStats : MonoBehaviour {
 
 	static int[][] hiderSeekerNumber;
 
-	int t;
+	int recountTimer;
 
 	private void Awake()
 	{
@@ -89,13 +89,13 @@ public class hiderSeekerStats : MonoBehaviour {
 
 	void FixedUpdate()
 	{
-		if (t>0)
+		if (recountTimer>0)
 		{
-			t--;
+			recountTimer--;
 		}
 		else
 		{
-		t = 50;
+		recountTimer = 50;
 		prevNumberOfSeekers = numberOfSeekers;
 		prevNumberOfHiders = numberOfHiders;
 		numberOfHiders = numberOfSeekers = 0;

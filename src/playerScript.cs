@@ -574,13 +574,13 @@ public class playerScript : Photon.MonoBehaviour
             respawnPoints = GameObject.FindGameObjectsWithTag("respawnPoint");
         }
 
-        int i2 = Random.Range(0, respawnPoints.Length);
-        while (i2 == previousRespawnIndex && respawnPoints.Length > 1)
+        int respawnIndex = Random.Range(0, respawnPoints.Length);
+        while (respawnIndex == previousRespawnIndex && respawnPoints.Length > 1)
         {
-            i2 = Random.Range(0, respawnPoints.Length);
+            respawnIndex = Random.Range(0, respawnPoints.Length);
         }
-        transform.parent.position = respawnPoints[i2].transform.position;
-        previousRespawnIndex = i2;
+        transform.parent.position = respawnPoints[respawnIndex].transform.position;
+        previousRespawnIndex = respawnIndex;
 
         if (wasItPvpKill)
         {
